@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour {
+	
+	void Update () {
+		// Checked every frame; the object is destroyed once its last child is gone.
+		if (transform.GetChildCount () == 0) {
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+public class CFX_ShurikenThreadFix : MonoBehaviour {
+	ParticleSystem[] systems;
+	
+	void Awake () {
+		systems = GetComponentsInChildren<ParticleSystem>();
+		foreach(ParticleSystem ps in systems) {
+			// Emission stays off for one frame, then every system restarts together, children
+			// included.
+			ps.enableEmission = false;
+		}
+		
+		StartCoroutine("WaitFrame");
+	}
+	
+	IEnumerator WaitFrame () {
+		yield return null;
+		
+		foreach(ParticleSystem ps in systems) {
+			ps.enableEmission = true;
+			ps.Play(true);
+		}
+	}
+}
