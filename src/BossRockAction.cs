@@ -301,9 +301,9 @@ void Prologue(){
         
             //animation
             switch(HeroActionScript.act){
-                // Hands react only while the hero is in the Battle action. The first call picks up
-                // a touched hand, and a later Battle call throws it.
-                case HeroAction.Action.Battle:
+                // Hands react only while the hero is in the Hand action. The first call picks up
+                // a touched hand, and a later Hand call throws it.
+                case HeroAction.Action.Hand:
                     // Only one hand can be held at a time, because the hero's isLifting flag
                     // blocks a second pickup.
                     if(CheckCollision(Hero,LeftHand) && status == Status.None && !HeroActionScript.isLifting){

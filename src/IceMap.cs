@@ -184,7 +184,7 @@ public class IceMap : Map {
 		
 		// Tile effects fire for the cell the hero stands on, checked every frame while no action
 		// is held. On a switch tile this flips it again each frame until the hero leaves or acts.
-		if (HeroScript.act == HeroAction.Action.__Null) {
+		if (HeroScript.act == HeroAction.Action.None) {
 			switch (MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y]) {
 			case 17:
 				{

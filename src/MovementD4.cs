@@ -133,7 +133,7 @@ public class MovementD4 : MonoBehaviour {
         UpdateAnimation();
 
         //lay chia khoa
-        if ( Input.GetKeyDown(KeyCode.W) || Control.Act == Control.Ac.OPEN)
+        if ( Input.GetKeyDown(KeyCode.W) || Control.Act == Control.HeroAction.Hand)
         {
             // Pressing W or the OPEN action on a 19 tile takes the key. The tile is cleared to 0,
             // so it cannot be picked up twice.

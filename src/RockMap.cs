@@ -168,7 +168,7 @@ public class RockMap : Map {
                     break;
             }
         
-        if (HeroScript.act == HeroAction.Action.Action)
+        if (HeroScript.act == HeroAction.Action.Hand)
         {
             // Indexed by CurrentPosition, so the action applies to the tile the hero is standing
             // on, not the one faced.

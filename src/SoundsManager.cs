@@ -84,7 +84,7 @@ public class SoundsManager : MonoBehaviour {
 	/// <summary>
 	/// index must be below maxSoundSource; whatever that slot was playing is cut off.
 	/// </summary>
-	public static void PlaySound(Parameters.File file,int index,float vol, bool LOOP){
+	public static void PlaySound(Parameters.File file,int index,float vol = 1f, bool LOOP = false){
 		if (effectSounds[index].isPlaying) {
 			effectSounds[index].Stop ();
 		}
@@ -112,7 +112,7 @@ public class SoundsManager : MonoBehaviour {
 			PauseAllMusic();
 	}
 
-	public static void PlayMusic(Parameters.File file,int index, bool LOOP) {
+	public static void PlayMusic(Parameters.File file,int index, bool LOOP = false) {
 		if (bgMusics[index].isPlaying) {
 			bgMusics[index].Stop();
 		}

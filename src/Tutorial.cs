@@ -10,14 +10,13 @@ public class Tutorial : MonoBehaviour {
 	Vector2 worldPoint;
 	RaycastHit2D hit;
 	/// <summary>
-	/// Starts at 0, which the switch ignores, so the panels only move after DisplayHelp moves it to
-	/// 1.
+	/// Starts at 0, which the switch ignores; Start's DisplayHelp moves it to 1, so the panels move.
 	/// </summary>
 	int currentHelp;
 	public bool CheckSettingActive = true;
 	// Use this for initialization
 	void Start () {
-	
+		DisplayHelp ();
 	}
 	
 	// Update is called once per frame
