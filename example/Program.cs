@@ -93,6 +93,7 @@ namespace Example
 			if (g == null) return "no object " + name + "\n";
 			var s = new System.Text.StringBuilder($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")}, position {g.transform.position}, screen {Camera.main?.WorldToScreenPoint(g.transform.position)}\n");
 			if (g.GetComponent<SpriteRenderer>() is SpriteRenderer r) s.Append($"  sprite {r.sprite?.name}\n");
+			if (g.GetComponent<GUITexture>() is GUITexture gt) s.Append($"  texture {gt.texture?.name}\n");
 			if (g.GetComponent<Animator>() is Animator a) s.Append($"  animator state {a.state}\n");
 			if (g.GetComponent<GUIText>() is GUIText t) s.Append($"  text {t.text}\n");
 			foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())

@@ -53,6 +53,8 @@ namespace Example
 			GameObject control = Obj("Control").At(110, 370, -9);
 			Control c = control.AddComponent<Control>();
 			c.up = Blank("PadUp"); c.down = Blank("PadDown");
+			// As the scene holds them: no direction and no action before the first touch.
+			c.Direction = Control.Naviga.NONE; c.Act = Control.HeroAction.None;
 			Pad("DU", control, 110, 320, 1);
 			Pad("DD", control, 110, 420, 1);
 			Pad("DL", control, 60, 370, 1);
@@ -83,6 +85,9 @@ namespace Example
 				SaveSlot s = g.AddComponent<SaveSlot>();
 				s._pauseMenu = pause; s._btnPause = pauseButton; s.button = buttons; s.hero = avatar; s.SaveSlots = g.transform.parent.gameObject;
 			}, "CheckLoadObj");
+			// In game the slots sit right of the pause menu's buttons (a click that saves and
+			// reopens the pause menu must not press its button too), and in front of the hero.
+			slots.transform.position = new Vector3(4.5f, 0, -6);
 
 			ButtonPause bp = pauseButton.AddComponent<ButtonPause>();
 			bp._pause = Style("pause"); bp._reset = Style("reset"); bp._pauseMenu = pause; bp.retry = retry;
@@ -157,8 +162,10 @@ namespace Example
 			GameObject act = Obj("Act_ButtonD4");
 			act.AddComponent<GUITexture>();
 			Act_ButtonD4 a = act.AddComponent<Act_ButtonD4>();
-			a.T = Resources.Load<Texture2D>("Textures/Blank");
-			a.T1 = a.T; a.T2 = a.T;
+			// Blank textures named for the button's looks: at rest, released and pressed.
+			a.T = new Texture2D(1, 1) { name = "ActButton" };
+			a.T1 = new Texture2D(1, 1) { name = "ActButtonUp" };
+			a.T2 = new Texture2D(1, 1) { name = "ActButtonDown" };
 			GameObject button = Pad("ActionButton", null, 580, 420, 1.2f);
 			button.transform.localScale = new Vector3(0.8f, 0.8f, 1);
 			ActionButton b = button.AddComponent<ActionButton>();

@@ -26,6 +26,7 @@ public class EndGameScript : MonoBehaviour {
 	void OnGUI(){
 		if (GUI.Button (new Rect (Screen.width * 255 / 800f, Screen.height * 29 / 48, Screen.width * 0.1125f, Screen.height * 0.083333336f), string.Empty, _menu)) {
 			Application.LoadLevel("MainMenu");
+			Time.timeScale=1;
 		}
 		// The time scale is set back to 1 after LoadLevel because the pause left it at 0, and it
 		// stays at 0 across scene loads otherwise.

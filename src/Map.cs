@@ -30,7 +30,14 @@ public class Map : MonoBehaviour {
 				MapTileArray [x, y] = -1;
 			}
 		}
+		ReadMapFile ((row, col, code) => MapTileArray [col, row] = code);
+	}
 
+	/// <summary>
+	/// Reads the scene's map file, Resources/Maps/SCENE.txt, and hands each code on with its row
+	/// (line, from the top) and column (entry). MapD4 reads the same files.
+	/// </summary>
+	public static void ReadMapFile (System.Action<int, int, int> put) {
 		TextAsset file = Resources.Load<TextAsset> ("Maps/" + Application.loadedLevelName);
 		if (file == null) {
 			Debug.Log ("No map file Maps/" + Application.loadedLevelName);
@@ -38,16 +45,16 @@ public class Map : MonoBehaviour {
 		}
 
 		string[] lines = file.text.Split ('\n');
-		int y0 = 0;
-		for (int i = 0; i < lines.Length && y0 < 12; i++) {
+		int row = 0;
+		for (int i = 0; i < lines.Length && row < 12; i++) {
 			string line = lines [i].Trim ();
 			// Blank lines are skipped, so a trailing newline does not count as a row.
 			if (line.Length == 0) continue;
 			string[] codes = line.Split (',');
-			for (int x = 0; x < codes.Length && x < 20; x++) {
-				MapTileArray [x, y0] = int.Parse (codes [x].Trim ());
+			for (int col = 0; col < codes.Length && col < 20; col++) {
+				put (row, col, int.Parse (codes [col].Trim ()));
 			}
-			y0++;
+			row++;
 		}
 	}
 

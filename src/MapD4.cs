@@ -26,24 +26,7 @@ public class MapD4 : MonoBehaviour {
 	/// Line r of the file, entry c, goes into MapTileArray[r, c].
 	/// </summary>
 	public void LoadMap () {
-		TextAsset file = Resources.Load<TextAsset> ("Maps/" + Application.loadedLevelName);
-		if (file == null) {
-			Debug.Log ("No map file Maps/" + Application.loadedLevelName);
-			return;
-		}
-
-		string[] lines = file.text.Split ('\n');
-		int row = 0;
-		for (int i = 0; i < lines.Length && row < 12; i++) {
-			string line = lines [i].Trim ();
-			// Blank lines are skipped, so a trailing newline does not count as a row.
-			if (line.Length == 0) continue;
-			string[] codes = line.Split (',');
-			for (int col = 0; col < codes.Length && col < 20; col++) {
-				MapTileArray [row, col] = int.Parse (codes [col].Trim ());
-			}
-			row++;
-		}
+		Map.ReadMapFile ((row, col, code) => MapTileArray [row, col] = code);
 	}
 
 	/// <summary>

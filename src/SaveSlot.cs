@@ -461,6 +461,7 @@ public class SaveSlot : MonoBehaviour {
 		// menu.
 		if (PlayerPrefs.GetInt("checkMenu") == 1){
 			PlayerPrefs.SetInt("checkMenu" , 0);
+			Time.timeScale = 1;
 			Application.LoadLevel("MainMenu");
 		} else {
 			
