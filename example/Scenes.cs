@@ -13,6 +13,7 @@ namespace Example
 		public static void Register()
 		{
 			if (Engine.Scenes.Count > 0) return;
+			Physics2D.IgnoreLayerCollision(UILayer, 0);
 			Engine.AddScene("Splash", Splash);
 			Engine.AddScene("MainMenu", MainMenuScene);
 			Engine.AddScene("Intro", IntroScene);

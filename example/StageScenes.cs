@@ -21,12 +21,17 @@ namespace Example
 		/// <summary>The screen pixel (y from the top) where the map scripts stand the hero on cell (9, 9).</summary>
 		const float StartX = 9 * 40 + 20, StartY = 480 - (475 - 9 * 40);
 
+		/// <summary>Unity's UI layer: the on-screen buttons' colliders take clicks and touches, and the
+		/// layer collision matrix keeps them out of the game's contacts.</summary>
+		const int UILayer = 5;
+
 		/// <summary>A pad button or an action button of Control: a sprite and a collider.</summary>
 		static GameObject Pad(string name, GameObject parent, float x, float y, float size)
 		{
 			GameObject g = Obj(name, parent).At(x, y, -9);
 			g.Sprite();
 			g.Box(size, size);
+			g.layer = UILayer;
 			return g;
 		}
 

@@ -10,7 +10,8 @@ public class Tutorial : MonoBehaviour {
 	Vector2 worldPoint;
 	RaycastHit2D hit;
 	/// <summary>
-	/// Starts at 0, which the switch ignores; Start's DisplayHelp moves it to 1, so the panels move.
+	/// Starts at 0, which the switch ignores, so the panels only move after DisplayHelp moves it to
+	/// 1.
 	/// </summary>
 	int currentHelp;
 	public bool CheckSettingActive = true;

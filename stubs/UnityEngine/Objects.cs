@@ -39,6 +39,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		bool _activeSelf = true;
+		/// <summary>The physics layer: Physics2D.IgnoreLayerCollision keeps layers apart.</summary>
+		public int layer;
 		public Transform transform { get; }
 		public GameObject gameObject => this;
 

@@ -69,6 +69,15 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+		/// <summary>The layer collision matrix: no contacts between these two layers.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			var pair = (System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2));
+			if (ignore) ignored.Add(pair); else ignored.Remove(pair);
+		}
+
 		static IEnumerable<Collider2D> Live() =>
 			Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
 
@@ -89,8 +98,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>One fixed step: every overlapping pair gets Enter the first step and Stay after.
-		/// Pairs where neither object has a script that listens, and colliders of one body (an object
-		/// and its children), are skipped.</summary>
+		/// Pairs where neither object has a script that listens, colliders of one body (an object
+		/// and its children), and layers kept apart are skipped.</summary>
 		internal static void Contacts(ref HashSet<(Collider2D, Collider2D)> last, Action<GameObject, string, object> send)
 		{
 			var all = Live().Select(c => (c, box: c.Box(), listens: Listens(c.gameObject))).ToList();
@@ -103,6 +112,8 @@ namespace UnityEngine
 					if (!la && !lb) continue;
 					if (ba.min.x >= bb.max.x || bb.min.x >= ba.max.x || ba.min.y >= bb.max.y || bb.min.y >= ba.max.y) continue;
 					if (Related(a.transform, b.transform)) continue;
+					int la2 = a.gameObject.layer, lb2 = b.gameObject.layer;
+					if (ignored.Contains((System.Math.Min(la2, lb2), System.Math.Max(la2, lb2)))) continue;
 					now.Add((a, b));
 				}
 			foreach (var (a, b) in now)
