@@ -31,6 +31,8 @@ public abstract class GameTest : IDisposable
 		Engine.Output -= Log.Add;
 		AudioSource.Started -= Started;
 		File.Delete(prefs);
+		// A script that threw is logged and the frame goes on, as in Unity; no test may hide one.
+		Assert.Empty(Engine.Errors);
 	}
 
 	protected void Start(string scene) { Engine.Start(scene); Engine.Frame(); }

@@ -46,6 +46,7 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Time.time = 0;
 			FrameCount = 0;
+			fixedAccumulator = 0;
 			Input.Reset();
 			Errors.Clear();
 			Application.quitRequested = false;
