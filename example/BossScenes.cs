@@ -42,6 +42,19 @@ namespace Example
 			return g;
 		}
 
+		/// <summary>A boss that waits above the screen: sprite, animator, trigger box and its script.</summary>
+		static T Boss<T>(string name, float size, HeroAction hero) where T : MonoBehaviour
+		{
+			GameObject boss = Obj(name);
+			boss.transform.position = new Vector3(0, 6, 0);
+			boss.Sprite();
+			boss.AddComponent<Animator>();
+			boss.Box(size, size, true);
+			T b = boss.AddComponent<T>();
+			typeof(T).GetField("Hero").SetValue(b, hero.transform);
+			return b;
+		}
+
 		/// <summary>The in-game part for a boss: the hero (standing still, no action held), its hearts,
 		/// and the inactive lose screen that HeroAction shows at 0 hearts.</summary>
 		static HeroAction BossHero()
@@ -110,13 +123,8 @@ namespace Example
 		static void Boss02()
 		{
 			HeroAction hero = BossHero();
-			GameObject boss = Obj("IceBoss");
-			boss.transform.position = new Vector3(0, 6, 0);
-			boss.Sprite();
-			boss.AddComponent<Animator>();
-			boss.Box(1.4f, 1.4f, true);
-			BossIceAction b = boss.AddComponent<BossIceAction>();
-			b.Hero = hero.transform;
+			BossIceAction b = Boss<BossIceAction>("IceBoss", 1.4f, hero);
+			GameObject boss = b.gameObject;
 
 			GameObject flash = Child("FlashSkill", boss, 0, 0);
 			flash.Box(3.2f, 3.2f, true);
@@ -152,13 +160,8 @@ namespace Example
 		static void Boss03()
 		{
 			HeroAction hero = BossHero();
-			GameObject boss = Obj("FireBoss");
-			boss.transform.position = new Vector3(0, 6, 0);
-			boss.Sprite();
-			boss.AddComponent<Animator>();
-			boss.Box(1.2f, 1.2f, true);
-			BossFireAction b = boss.AddComponent<BossFireAction>();
-			b.Hero = hero.transform;
+			BossFireAction b = Boss<BossFireAction>("FireBoss", 1.2f, hero);
+			GameObject boss = b.gameObject;
 
 			GameObject flames = Obj("Flames", boss);
 			flames.transform.localPosition = Vector3.zero;
@@ -215,13 +218,8 @@ namespace Example
 			HeroAction hero = BossHero();
 			Obj("Map").AddComponent<DrawMapD4>();
 
-			GameObject boss = Obj("LightningBoss");
-			boss.transform.position = new Vector3(0, 6, 0);
-			boss.Sprite();
-			boss.AddComponent<Animator>();
-			boss.Box(1.2f, 1.2f, true);
-			BossLightnightAction b = boss.AddComponent<BossLightnightAction>();
-			b.Hero = hero.transform;
+			BossLightnightAction b = Boss<BossLightnightAction>("LightningBoss", 1.2f, hero);
+			GameObject boss = b.gameObject;
 			b.BlueLight = Child("BlueLight", boss, 0, 0).transform;
 			b.RedLight = Child("RedLight", boss, 0, 0, false).transform;
 			b.YellowLight = Child("YellowLight", boss, 0, 0, false).transform;
