@@ -34,12 +34,6 @@ public class FlashSkill : MonoBehaviour {
 		}
 	}
 
-	void OnCollisionStay2D (Collision2D col) {
-		if (!isFinish && col.gameObject.name == "Hero") {
-			col.gameObject.GetComponent<HeroAction> ().GetHit ();
-		}
-	}
-
 	void OnTriggerStay2D (Collider2D col) {
 		if (!isFinish && col.gameObject.name == "Hero") {
 			col.gameObject.GetComponent<HeroAction> ().GetHit ();

@@ -22,14 +22,9 @@ public class Map : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Line y of the file, entry x, goes into MapTileArray[x, y]. Missing entries stay -1.
+	/// Line y of the file, entry x, goes into MapTileArray[x, y].
 	/// </summary>
 	void LoadMap () {
-		for (int x = 0; x < 20; x++) {
-			for (int y = 0; y < 12; y++) {
-				MapTileArray [x, y] = -1;
-			}
-		}
 		ReadMapFile ((row, col, code) => MapTileArray [col, row] = code);
 	}
 
@@ -37,13 +32,8 @@ public class Map : MonoBehaviour {
 	/// Reads the scene's map file, Resources/Maps/SCENE.txt, and hands each code on with its row
 	/// (line, from the top) and column (entry). MapD4 reads the same files.
 	/// </summary>
-	public static void ReadMapFile (System.Action<int, int, int> put) {
+	internal static void ReadMapFile (System.Action<int, int, int> put) {
 		TextAsset file = Resources.Load<TextAsset> ("Maps/" + Application.loadedLevelName);
-		if (file == null) {
-			Debug.Log ("No map file Maps/" + Application.loadedLevelName);
-			return;
-		}
-
 		string[] lines = file.text.Split ('\n');
 		int row = 0;
 		for (int i = 0; i < lines.Length && row < 12; i++) {

@@ -135,7 +135,7 @@ public class MovementD4 : MonoBehaviour {
         //lay chia khoa
         if ( Input.GetKeyDown(KeyCode.W) || Control.Act == Control.HeroAction.Hand)
         {
-            // Pressing W or the OPEN action on a 19 tile takes the key. The tile is cleared to 0,
+            // Pressing W or the hand action on a 19 tile takes the key. The tile is cleared to 0,
             // so it cannot be picked up twice.
             if (TileMap[(int)getCurrentPos().y, (int)getCurrentPos().x] == 19)
             {

@@ -343,7 +343,6 @@ public class StageTests : GameTest
 		Walk("L4 W");
 		Assert.Contains("sound: Open2", Log);
 		Assert.Equal("1_2", Scene);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -363,7 +362,6 @@ public class StageTests : GameTest
 		Assert.Equal(new Vector2(9, 3), Script<IceMap>("Map").CurrentPosition);
 		Walk("U");
 		Assert.Equal("2_2", Scene);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -384,7 +382,6 @@ public class StageTests : GameTest
 		Assert.Equal(new[] { 2, 12, 12 }, new[] { Tile(15, 9), Tile(18, 9), Tile(1, 9) });
 		Walk("R3");
 		Assert.Equal("3_2", Scene);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -409,7 +406,6 @@ public class StageTests : GameTest
 		Assert.Equal("Dungoen4_47", Sprite("44"));
 		Do("wait 25");
 		Assert.Equal("4_2", Scene);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

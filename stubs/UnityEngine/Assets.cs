@@ -25,7 +25,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public float time;
+		internal float time;
 		bool playing, paused;
 		public bool isPlaying => playing && !paused;
 		/// <summary>Paused, and so resumed by the next Play.</summary>
@@ -164,13 +164,8 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, "string", value.Replace('\t', ' ').Replace('\n', ' '));
-		public static void SetFloat(string key, float value) => Set(key, "float", value.ToString(CultureInfo.InvariantCulture));
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, "int") is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Get(key, "string") ?? defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Get(key, "float") is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
 		public static bool HasKey(string key) => Values().ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values().Remove(key)) File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "\t" + kv.Value)); }
-		public static void DeleteAll() { Values().Clear(); File.WriteAllLines(FilePath, new string[0]); }
-		public static void Save() { }
 	}
 }

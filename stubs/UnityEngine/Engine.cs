@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public const float FixedStep = 0.02f;
+		internal const float FixedStep = 0.02f;
 
 		/// <summary>Scene builders by name, in build order (Application.LoadLevel(int) uses the order).</summary>
 		public static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static event Action<string> Output;
 		/// <summary>Exceptions thrown by scripts; like Unity, the frame goes on after one.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
-		public static int FrameCount { get; private set; }
 
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -45,7 +44,6 @@ namespace UnityEngine
 		{
 			Time.timeScale = 1;
 			Time.time = 0;
-			FrameCount = 0;
 			fixedAccumulator = 0;
 			Input.Reset();
 			Errors.Clear();
@@ -176,7 +174,7 @@ namespace UnityEngine
 		internal static bool Has(MonoBehaviour b, string name) => Find(b.GetType(), name) != null;
 
 		/// <summary>Calls a script's method by name, as Unity's messages do; a thrown exception is logged.</summary>
-		public static object Call(MonoBehaviour b, string name, object arg = null)
+		internal static object Call(MonoBehaviour b, string name, object arg = null)
 		{
 			MethodInfo m = Find(b.GetType(), name);
 			if (m == null) return null;
@@ -241,7 +239,6 @@ namespace UnityEngine
 		/// <summary>One frame: start, fixed steps with 2D contacts, mouse events, Update, invokes, coroutines, audio, OnGUI, then a requested scene load.</summary>
 		public static void Frame()
 		{
-			FrameCount++;
 			Input.BeginFrame();
 			Time.deltaTime = FixedStep * Time.timeScale;
 			Time.time += Time.deltaTime;

@@ -57,7 +57,6 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style) =>
 			drawing.Add(new Drawn { kind = "label", rect = position, text = text, style = Describe(style) });
-		public static void Label(Rect position, string text) => Label(position, text, null);
 
 		public static void DrawTexture(Rect position, Texture image) =>
 			drawing.Add(new Drawn { kind = "texture", rect = position, text = image?.name });

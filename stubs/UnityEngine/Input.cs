@@ -5,13 +5,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Space, Escape, Return, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W }
+	public enum KeyCode { None, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}
@@ -50,7 +49,6 @@ namespace UnityEngine
 
 			current = fingers.Where(f => f.frames > 0).Select(f => new Touch
 			{
-				fingerId = f.id,
 				position = f.position,
 				deltaPosition = f.age == 0 ? Vector2.zero : f.position - f.last,
 				phase = f.age == 0 ? TouchPhase.Began : f.position == f.last ? TouchPhase.Stationary : TouchPhase.Moved,
@@ -69,10 +67,10 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
 
 		/// <summary>The mouse, or the first touch standing in for it as on a phone; y from the bottom.</summary>
-		public static Vector3 mousePosition { get; private set; }
+		internal static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) => button == 0 && mouseNow;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseNow && !mouseBefore;
-		public static bool GetMouseButtonUp(int button) => button == 0 && !mouseNow && mouseBefore;
+		internal static bool GetMouseButtonUp(int button) => button == 0 && !mouseNow && mouseBefore;
 
 		public static int touchCount => current.Length;
 		public static Touch[] touches => current.ToArray();
@@ -85,7 +83,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float timeScale { get; set; } = 1;
-		public static float fixedDeltaTime => Engine.FixedStep;
 	}
 
 	public static class Screen
@@ -99,14 +96,12 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; }
-		/// <summary>The last URL opened, kept for the host.</summary>
-		public static string lastURL { get; private set; }
 		public static bool quitRequested { get; set; }
 
 		/// <summary>The scene goes at the end of this frame and the host's builder makes the new one.</summary>
 		public static void LoadLevel(string name) => Engine.RequestLoad(name);
 		public static void LoadLevel(int index) => Engine.RequestLoad(Engine.Scenes[index].Key);
-		public static void OpenURL(string url) { lastURL = url; Engine.Print("open URL: " + url); }
+		public static void OpenURL(string url) => Engine.Print("open URL: " + url);
 		public static void Quit() { if (!quitRequested) Engine.Print("quit"); quitRequested = true; }
 	}
 

@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
@@ -57,13 +56,6 @@ namespace UnityEngine
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
-		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -83,7 +75,7 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		internal Quaternion(SN.Quaternion q) { x = q.X; y = q.Y; z = q.Z; w = q.W; }
 		internal SN.Quaternion N => new SN.Quaternion(x, y, z, w);
-		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+		internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
 		const float Rad = MathF.PI / 180f;
 
 		/// <summary>Unity's order: z, then x, then y, in degrees.</summary>
@@ -92,7 +84,7 @@ namespace UnityEngine
 				* SN.Quaternion.CreateFromAxisAngle(SN.Vector3.UnitX, ex * Rad)
 				* SN.Quaternion.CreateFromAxisAngle(SN.Vector3.UnitZ, ez * Rad));
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-		public static Quaternion AngleAxis(float angle, Vector3 axis) =>
+		internal static Quaternion AngleAxis(float angle, Vector3 axis) =>
 			new Quaternion(SN.Quaternion.CreateFromAxisAngle(SN.Vector3.Normalize(axis.N), angle * Rad));
 
 		public Vector3 eulerAngles
@@ -132,10 +124,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
 		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 		public override string ToString() => $"({x:0}, {y:0}, {width:0}, {height:0})";
 	}
@@ -144,26 +132,14 @@ namespace UnityEngine
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size * 0.5f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
 	}
 
 	public static class Mathf
 	{
 		public const float PI = MathF.PI;
 		public static float Pow(float f, float p) => MathF.Pow(f, p);
-		public static float Abs(float f) => MathF.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
-		public static float Sqrt(float f) => MathF.Sqrt(f);
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
-		public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
-		public static float Min(float a, float b) => MathF.Min(a, b);
-		public static float Max(float a, float b) => MathF.Max(a, b);
-		public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
-		public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 	}
 
 	/// <summary>Seedable by the host or a test through InitState.</summary>
@@ -173,8 +149,7 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		/// <summary>Integers: min inclusive, max exclusive.</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		/// <summary>Floats: both ends inclusive.</summary>
+		/// <summary>Floats: from min up to max.</summary>
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static float value => (float)rng.NextDouble();
 	}
 }

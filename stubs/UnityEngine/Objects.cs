@@ -120,7 +120,7 @@ namespace UnityEngine
 			get => _enabled;
 			set { if (_enabled == value) return; _enabled = value; Engine.EnabledChanged(this); }
 		}
-		public bool isActiveAndEnabled => _enabled && !destroyed && gameObject.activeInHierarchy;
+		internal bool isActiveAndEnabled => _enabled && !destroyed && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -133,7 +133,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) =>
 			Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName));
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -170,7 +169,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Keeps the world position, as Unity's parent setter does.</summary>
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		internal void SetParent(Transform p, bool worldPositionStays = true)
 		{
 			Vector3 world = position;
 			_parent?.children.Remove(this);
@@ -179,10 +178,7 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 		}
 
-		public int childCount => children.Count(c => !c.destroyed);
-		public int GetChildCount() => childCount;
-		public Transform GetChild(int i) => children.Where(c => !c.destroyed).ElementAt(i);
-		public Transform Find(string n) => children.FirstOrDefault(c => !c.destroyed && c.name == n);
+		public int GetChildCount() => children.Count(c => !c.destroyed);
 		public IEnumerator GetEnumerator() => children.Where(c => !c.destroyed).ToList().GetEnumerator();
 
 		internal IEnumerable<GameObject> SelfAndDescendants()
@@ -195,7 +191,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
 		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
 		public Vector3 localScale { get => _localScale; set => _localScale = value; }
-		public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+		internal Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
 		public Vector3 position
 		{
@@ -216,7 +212,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
 
 		static Quaternion Inverse(Quaternion q) => new Quaternion(System.Numerics.Quaternion.Inverse(q.N));
 

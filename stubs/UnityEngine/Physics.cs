@@ -44,7 +44,6 @@ namespace UnityEngine
 			}
 			set => _size = value;
 		}
-		public Vector2 center { get => offset; set => offset = value; }
 		internal override Vector2 localSize => size;
 	}
 

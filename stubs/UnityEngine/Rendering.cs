@@ -45,7 +45,7 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; internal set; }
 		public Rect rect { get; internal set; }
-		public float pixelsPerUnit => 100;
+		internal float pixelsPerUnit => 100;
 		/// <summary>The frame's size in world units, centred on its pivot.</summary>
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
 
@@ -99,7 +99,7 @@ namespace UnityEngine
 		/// <summary>The state last played; the host shows it.</summary>
 		public string state { get; private set; }
 		/// <summary>Triggers set and not yet used by a state; with no state machine, they stay set.</summary>
-		public readonly HashSet<string> triggers = new HashSet<string>();
+		internal readonly HashSet<string> triggers = new HashSet<string>();
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -119,9 +119,7 @@ namespace UnityEngine
 				if (r != null && frame.Value.frame < frames.Length) r.sprite = frames[frame.Value.frame];
 			}
 		}
-		public void Play(string stateName, int layer) => Play(stateName);
 		public void SetTrigger(string name) => triggers.Add(name);
-		public void ResetTrigger(string name) => triggers.Remove(name);
 	}
 
 	/// <summary>State only: playing, emitting, looping.</summary>
@@ -133,7 +131,7 @@ namespace UnityEngine
 		public void Play() => Play(true);
 		public void Play(bool withChildren) { isPlaying = true; if (withChildren) ForChildren(p => p.isPlaying = true); }
 		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { isPlaying = false; if (withChildren) ForChildren(p => p.isPlaying = false); }
+		void Stop(bool withChildren) { isPlaying = false; if (withChildren) ForChildren(p => p.isPlaying = false); }
 		public bool IsAlive() => IsAlive(true);
 		public bool IsAlive(bool withChildren) => isPlaying || withChildren && GetComponentsInChildren<ParticleSystem>().Any(p => p != this && p.isPlaying);
 		void ForChildren(Action<ParticleSystem> a) { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) a(p); }
@@ -154,6 +152,6 @@ namespace UnityEngine
 		public Texture texture;
 		/// <summary>Screen pixels, y from the bottom.</summary>
 		public Rect pixelInset;
-		public bool HitTest(Vector3 screenPosition) => pixelInset.Contains(screenPosition);
+		internal bool HitTest(Vector3 screenPosition) => pixelInset.Contains(screenPosition);
 	}
 }
