@@ -94,6 +94,7 @@ public class StartTests : GameTest
 		Assert.Equal("music[music]", ButtonStyle("music"));
 		Assert.True(Playing("Theme2"));
 		Press("music");
+		// A new run: the prefs are read again from their file.
 		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 		Start("MainMenu");
 		Assert.Equal("music[musicmute]", ButtonStyle("music"));

@@ -68,8 +68,7 @@ namespace UnityEngine
 			loading = true;
 			try { build(); }
 			finally { loading = false; }
-			foreach (GameObject g in Objects.ToList())
-				if (g.activeInHierarchy) Wake(g);
+			foreach (GameObject g in Objects.Where(g => g.transform.parent == null).ToList()) Activated(g);
 		}
 
 		internal static void Register(GameObject g) { Objects.Add(g); }
@@ -88,16 +87,6 @@ namespace UnityEngine
 			if (b.awoken) return;
 			b.awoken = true;
 			Call(b, "Awake");
-		}
-
-		static void Wake(GameObject g)
-		{
-			foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
-			{
-				if (b.awoken) continue;
-				Awake(b);
-				if (b.enabled && g.activeInHierarchy) Call(b, "OnEnable");
-			}
 		}
 
 		internal static void Activated(GameObject g)
@@ -139,8 +128,7 @@ namespace UnityEngine
 			if (obj is Component c && !(obj is Transform))
 			{
 				c.gameObject.components.Remove(c);
-				c.destroyed = true;
-				if (c is MonoBehaviour mb) { Behaviours.Remove(mb); CancelInvoke(mb, null); StopCoroutines(mb); }
+				Forget(c);
 				return;
 			}
 			GameObject root = obj as GameObject ?? (obj as Transform)?.gameObject;
@@ -149,13 +137,15 @@ namespace UnityEngine
 			{
 				g.destroyed = true;
 				Objects.Remove(g);
-				foreach (Component k in g.components)
-				{
-					k.destroyed = true;
-					if (k is MonoBehaviour mb) { Behaviours.Remove(mb); CancelInvoke(mb, null); StopCoroutines(mb); }
-				}
+				foreach (Component k in g.components) Forget(k);
 			}
 			root.transform.parent?.children.Remove(root.transform);
+		}
+
+		static void Forget(Component k)
+		{
+			k.destroyed = true;
+			if (k is MonoBehaviour mb) { Behaviours.Remove(mb); CancelInvoke(mb, null); StopCoroutines(mb); }
 		}
 
 		// ---- messages ----
