@@ -108,6 +108,10 @@ namespace Example
 
 			if (d4)
 			{
+				// A body, so that walls, closed barriers, lit traps and the door stop it; its box sits on
+				// the cell that MovementD4 reads, below the hero's position.
+				hero.AddComponent<Rigidbody2D>();
+				hero.GetComponent<BoxCollider2D>().offset = new Vector2(0, -15 / 48f);
 				MovementD4 m = hero.AddComponent<MovementD4>();
 				m.MoveSpeed = 2.5f; m.facingDir = MovementD4.Direction.Up;
 				return hero;

@@ -532,12 +532,26 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void AD4WallAClosedBarrierAndALitTrapStopTheHero()
+	{
+		Start("4_1");
+		Do("key RightArrow 60");
+		Assert.Equal((9, 10), CellD4());
+		Do("key UpArrow 17", "key RightArrow 30");
+		Assert.Equal((8, 10), CellD4());
+		Do("key UpArrow 33", "key LeftArrow 100", "key UpArrow 30");
+		Assert.Equal((6, 4), CellD4());
+		Assert.Equal(56, TileD4(5, 4));
+	}
+
+	[Fact]
 	public void TheD4DoorOpensOnlyWithTheKey()
 	{
 		Start("4_2");
 		Do("key UpArrow 150", "wait 30");
 		Assert.Equal("4_2", Scene);
-		Do("key DownArrow 83");
+		Assert.Equal((1, 9), CellD4());
+		Do("key DownArrow 67");
 		Input.HoldTouch(740, 420, 2);
 		Do("wait 3");
 		Assert.Equal(0, TileD4(5, 9));

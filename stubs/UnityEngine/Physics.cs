@@ -1,4 +1,5 @@
-// A stand-in for the Unity engine: 2D boxes and their contacts, with no forces and no pushing apart.
+// A stand-in for the Unity engine: 2D boxes and their contacts, with no forces; a body is only
+// pushed back out of a solid collider.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,6 +46,11 @@ namespace UnityEngine
 			set => _size = value;
 		}
 		internal override Vector2 localSize => size;
+	}
+
+	/// <summary>Marks a body: its solid colliders are pushed out of solid colliders that have none.</summary>
+	public class Rigidbody2D : Component
+	{
 	}
 
 	public class Collision2D
@@ -96,24 +102,26 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>One fixed step: every overlapping pair gets Enter the first step and Stay after.
-		/// Pairs where neither object has a script that listens, colliders of one body (an object
-		/// and its children), and layers kept apart are skipped.</summary>
+		/// <summary>One fixed step: every overlapping pair gets Enter the first step and Stay after
+		/// (none where neither object has a script that listens), then a body is pushed out of
+		/// solid colliders. Colliders of one body (an object and its children) and layers kept
+		/// apart are skipped.</summary>
 		internal static void Contacts(ref HashSet<(Collider2D, Collider2D)> last, Action<GameObject, string, object> send)
 		{
 			var all = Live().Select(c => (c, box: c.Box(), listens: Listens(c.gameObject))).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
+			var touching = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					var (a, ba, la) = all[i];
 					var (b, bb, lb) = all[j];
-					if (!la && !lb) continue;
 					if (ba.min.x >= bb.max.x || bb.min.x >= ba.max.x || ba.min.y >= bb.max.y || bb.min.y >= ba.max.y) continue;
 					if (Related(a.transform, b.transform)) continue;
 					int la2 = a.gameObject.layer, lb2 = b.gameObject.layer;
 					if (ignored.Contains((System.Math.Min(la2, lb2), System.Math.Max(la2, lb2)))) continue;
-					now.Add((a, b));
+					touching.Add((a, b));
+					if (la || lb) now.Add((a, b));
 				}
 			foreach (var (a, b) in now)
 			{
@@ -132,6 +140,30 @@ namespace UnityEngine
 				}
 			}
 			last = now;
+			foreach (var (a, b) in touching) PushApart(a, b);
+		}
+
+		static Rigidbody2D Body(Collider2D c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+				if (t.GetComponent<Rigidbody2D>() is Rigidbody2D r) return r;
+			return null;
+		}
+
+		/// <summary>A solid overlap of a body's collider and a collider with no body moves the body
+		/// back out, along the axis of least overlap.</summary>
+		static void PushApart(Collider2D a, Collider2D b)
+		{
+			if (a.isTrigger || b.isTrigger || !a.isActiveAndEnabled || !b.isActiveAndEnabled) return;
+			Rigidbody2D ra = Body(a), rb = Body(b);
+			if ((ra == null) == (rb == null)) return;
+			if (ra == null) { (a, b) = (b, a); ra = rb; }
+			var (amin, amax) = a.Box();
+			var (bmin, bmax) = b.Box();
+			float left = amax.x - bmin.x, right = bmax.x - amin.x, down = amax.y - bmin.y, up = bmax.y - amin.y;
+			if (left <= 0 || right <= 0 || down <= 0 || up <= 0) return;
+			float x = left < right ? -left : right, y = down < up ? -down : up;
+			ra.transform.position += Math.Abs(x) < Math.Abs(y) ? new Vector3(x, 0, 0) : new Vector3(0, y, 0);
 		}
 	}
 }
