@@ -74,11 +74,13 @@ namespace Example
 			return h;
 		}
 
-		/// <summary>Boss01: the rock golem over RockMap's open floor. A thrown hand stays off screen
-		/// (the stand-in Animator moves no transforms, so no clip puts it back), so the rocks stand
-		/// in one column above the golem's middle, the eye on top: one hand thrown up that column
-		/// passes each of them and the eye last. The hands rest two cells to either side of it, at
-		/// the height of a row the hero walks (body at 0.53 after the drop: screen y 194).</summary>
+		/// <summary>Boss01: the rock golem over RockMap's open floor. Its six rocks are spread over
+		/// its body in three columns of two, 41 px apart: a thrown hand takes the rocks within 20 px
+		/// of its path, so one throw takes one column. The eye sits on the head above the middle
+		/// column and counts only last. Winning takes three throws, and so more than one
+		/// stun: the Animator, switched on again at recovery, puts the thrown hands back. The hands
+		/// rest two cells to either side of it, at the height of a row the hero walks (body at 0.53
+		/// after the drop: screen y 194).</summary>
 		static void Boss01()
 		{
 			HeroAction hero = BossHero();
@@ -96,7 +98,7 @@ namespace Example
 			b.RightHand = Child("RightHand", boss, 5 / 3f, -1.5f).transform;
 			b.Head = Child("Head", boss, 0, 2.55f).transform;
 			b.Rocks = new Transform[7];
-			for (int i = 0; i < 6; i++) b.Rocks[i] = Child("Rock" + (i + 1), boss, 0, -0.2f + 0.45f * i).transform;
+			for (int i = 0; i < 6; i++) b.Rocks[i] = Child("Rock" + (i + 1), boss, 0.85f * (i % 3 - 1), 0.9f * (i / 3)).transform;
 			b.Rocks[6] = Child("eye", b.Head.gameObject, 0, 0).transform;
 			b.HitEffect = Effect("HitEffect").transform;
 			Effect("Explosion");

@@ -78,18 +78,27 @@ public class BossTests : GameTest
 		Do("wait 20");
 		Assert.NotEqual(x, boss.transform.position.x);
 
-		ToTheStunnedBossHand();
+		// Each stun: the left hand lifted and thrown up one column of rocks, two points a column;
+		// the middle one last, whose throw goes on to the eye. At recovery the hand is back.
+		Vector3 rest = boss.LeftHand.localPosition;
+		foreach (int column in new[] { 0, 2, 1 })
+		{
+			ToTheStunnedBossHand();
+			Until(() => boss.TimerCount <= 250, 300);
+			Do("key W", "wait 2");
+			Assert.Equal(BossRockAction.Status.LeftHandLift, boss.status);
+			Walk((int)Math.Round((ScreenOf(boss.Rocks[column]).x - ScreenOf(T("Hero")).x) / 40), 0);
+			int heard = Log.Count, hp = boss.MonsterHP;
+			Do("key W");
+			Until(() => boss.status == BossRockAction.Status.None || boss.MonsterHP == 0, 100);
+			Assert.Equal(column == 1 ? 3 : 2, Log.Skip(heard).Count(l => l == "sound: Damage3"));
+			Assert.Equal(hp - (column == 1 ? 3 : 2), boss.MonsterHP);
+			if (column == 1) break;
+			Until(() => boss.action == BossRockAction.Action.Moving, 300);
+			Assert.Equal(rest, boss.LeftHand.localPosition);
+		}
 		Assert.Contains("sound: Blow1", Log);
-		Until(() => boss.TimerCount <= 250, 300);
-		Do("key W", "wait 2");
-		Assert.Equal(BossRockAction.Status.LeftHandLift, boss.status);
-		Walk(2, 0);
-		Assert.Equal(boss.transform.position.x, boss.LeftHand.position.x, 0.4f);
-		Log.Clear();
-		Do("key W", "wait 40");
-		Assert.Equal(new[] { "sound: Damage3", "sound: Damage3", "sound: Damage3", "sound: Damage3", "sound: Damage3", "sound: Damage3", "sound: Damage3", "sound: explode" },
-			Log.Where(l => l.StartsWith("sound: Damage3") || l == "sound: explode"));
-		Assert.Equal(0, boss.MonsterHP);
+		Assert.Contains("sound: explode", Log);
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.True(Script<ParticleSystem>("Explosion").isPlaying);
 		Assert.NotNull(Find("sword"));
@@ -290,13 +299,13 @@ public class BossTests : GameTest
 		Until(() => boss.TimerCount < 0, 300);
 		Assert.Equal(BossRockAction.Action.GetHit, boss.action);
 
-		// Thrown from two rows higher the hand starts above the two lowest rocks, and passes the
-		// eye while other points remain.
-		Walk(2, -2);
+		// Thrown up the middle column, the hand takes its two rocks and passes the eye while other
+		// points remain.
+		Walk(2, 0);
 		Do("key W", "wait 60");
-		Assert.Equal(3, boss.MonsterHP);
-		Assert.Equal(new[] { true, true, false, false, false, false, true }, boss.Rocks.Select(r => r.gameObject.activeSelf));
-		Assert.Equal(3, boss.Speed);
+		Assert.Equal(5, boss.MonsterHP);
+		Assert.Equal(new[] { true, false, true, true, false, true, true }, boss.Rocks.Select(r => r.gameObject.activeSelf));
+		Assert.Equal(2, boss.Speed);
 		Until(() => boss.action == BossRockAction.Action.Moving, 100);
 		Assert.True(Hero.isControllable);
 	}

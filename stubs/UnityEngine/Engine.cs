@@ -24,6 +24,7 @@ namespace UnityEngine
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> toDestroy = new List<Object>();
+		static readonly List<Animator> notRun = new List<Animator>();
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 		static bool loading;
 		static string pendingLevel;
@@ -60,7 +61,7 @@ namespace UnityEngine
 			if (build == null) { Print("no scene named " + name); return; }
 			foreach (GameObject g in Objects) g.destroyed = true;
 			foreach (MonoBehaviour b in Behaviours) b.destroyed = true;
-			Objects.Clear(); Behaviours.Clear(); invokes.Clear(); coroutines.Clear(); toDestroy.Clear(); contacts.Clear();
+			Objects.Clear(); Behaviours.Clear(); invokes.Clear(); coroutines.Clear(); toDestroy.Clear(); notRun.Clear(); contacts.Clear();
 			mouseTarget = null;
 			Application.loadedLevelName = name;
 			Application.loadedLevel = Scenes.FindIndex(s => s.Key == name);
@@ -75,6 +76,7 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
+			if (c is Animator an) notRun.Add(an);
 			if (c is MonoBehaviour b)
 			{
 				Behaviours.Add(b);
@@ -113,6 +115,7 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(Behaviour c)
 		{
+			if (c is Animator a && a.enabled) a.SwitchedOn();
 			if (loading || !(c is MonoBehaviour b) || !b.gameObject.activeInHierarchy) return;
 			if (b.enabled) { Awake(b); Call(b, "OnEnable"); }
 			else { StopCoroutines(b); Call(b, "OnDisable"); }
@@ -226,7 +229,7 @@ namespace UnityEngine
 
 		// ---- the frame ----
 
-		/// <summary>One frame: start, fixed steps with 2D contacts, mouse events, Update, invokes, coroutines, audio, OnGUI, then a requested scene load.</summary>
+		/// <summary>One frame: start (animators keep their pose), fixed steps with 2D contacts, mouse events, Update, invokes, coroutines, audio, OnGUI, then a requested scene load.</summary>
 		public static void Frame()
 		{
 			Input.BeginFrame();
@@ -234,6 +237,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 
 			foreach (MonoBehaviour b in Behaviours.ToList()) StartIfDue(b);
+			notRun.RemoveAll(a => a.destroyed || a.Run());
 
 			if (Time.timeScale > 0)
 			{

@@ -120,6 +120,24 @@ namespace UnityEngine
 			}
 		}
 		public void SetTrigger(string name) => triggers.Add(name);
+
+		/// <summary>The local positions of the object's children when the animator first ran: the
+		/// pose its clips would set.</summary>
+		Dictionary<Transform, Vector3> pose;
+
+		/// <summary>Each frame until it has run: true once the pose is kept.</summary>
+		internal bool Run()
+		{
+			if (!enabled || !gameObject.activeInHierarchy) return false;
+			pose = transform.Cast<Transform>().ToDictionary(t => t, t => t.localPosition);
+			return true;
+		}
+
+		/// <summary>Switched on again: the children go back to that pose.</summary>
+		internal void SwitchedOn()
+		{
+			if (pose != null) foreach (var p in pose) p.Key.localPosition = p.Value;
+		}
 	}
 
 	/// <summary>State only: playing, emitting, looping.</summary>
