@@ -107,14 +107,15 @@ namespace Example
 			CFX_Demo_RandomDirectionTranslate drift = Effect("Sparkle", b.sword).gameObject.AddComponent<CFX_Demo_RandomDirectionTranslate>();
 			drift.axis = new Vector3(1, 1, 0); drift.speed = 0.5f;
 
-			// The dust of the boss's landing: two clouds that start a frame after they wake and
-			// remove themselves once spent, then their holder goes too.
+			// The dust of the boss's landing: two clouds that do not loop, start a frame after they
+			// wake and remove themselves once spent, then their holder goes too.
 			GameObject dust = Obj("QuakeDust").At(400, 300);
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject cloud = Obj("Dust" + (i + 1), dust);
 				cloud.transform.localPosition = new Vector3(i == 0 ? -1.5f : 1.5f, 0, 0);
 				cloud.AddComponent<CFX_AutoDestructShuriken>();
+				cloud.GetComponent<ParticleSystem>().loop = false;
 			}
 			dust.AddComponent<CFX_ShurikenThreadFix>();
 			dust.AddComponent<CFX_AutodestructWhenNoChildren>();
@@ -220,14 +221,18 @@ namespace Example
 			HeroAction hero = BossHero();
 			Obj("Map").AddComponent<DrawMapD4>();
 
-			BossLightnightAction b = Boss<BossLightnightAction>("LightningBoss", 1.2f, hero);
+			// At scale 0.2, the size that its script shrinks it from and grows it back to; its box
+			// and its lightning sized to match.
+			BossLightnightAction b = Boss<BossLightnightAction>("LightningBoss", 1.2f / 0.2f, hero);
 			GameObject boss = b.gameObject;
+			boss.transform.localScale = new Vector3(0.2f, 0.2f, 1);
 			b.BlueLight = Child("BlueLight", boss, 0, 0).transform;
 			b.RedLight = Child("RedLight", boss, 0, 0, false).transform;
 			b.YellowLight = Child("YellowLight", boss, 0, 0, false).transform;
 
 			GameObject lightning = Obj("Lightning", boss);
 			lightning.transform.localPosition = Vector3.zero;
+			lightning.transform.localScale = new Vector3(5, 5, 1);
 			for (int i = 0; i < 4; i++)
 			{
 				float rad = i * Mathf.PI / 2;

@@ -57,7 +57,7 @@ namespace Example
 				case "wait": Frames(N(w, 1, 1)); break;
 				case "load": Application.LoadLevel(w[1]); Frames(1); break;
 				case "look": Console.Write(Look()); break;
-				case "show": Console.Write(Show(w[1])); break;
+				case "show": Console.Write(Show(string.Join(" ", w.Skip(1)))); break;
 				case "quit": return false;
 				default: throw new FormatException();
 			}
@@ -86,12 +86,16 @@ namespace Example
 			if (kids.Count <= 12) foreach (Transform t in kids) Tree(t.gameObject, depth + 1, s);
 		}
 
-		/// <summary>An object's activity, position, what it shows, and its scripts' public fields.</summary>
+		/// <summary>An object's activity, position, rotation, scale, what it shows and plays, and its
+		/// scripts' public fields.</summary>
 		public static string Show(string name)
 		{
 			GameObject g = Engine.AllObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy) ?? Engine.AllObjects.FirstOrDefault(o => o.name == name);
 			if (g == null) return "no object " + name + "\n";
 			var s = new System.Text.StringBuilder($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")}, position {g.transform.position}, screen {Camera.main?.WorldToScreenPoint(g.transform.position)}\n");
+			s.Append($"  rotation {g.transform.eulerAngles}, scale {g.transform.localScale}\n");
+			foreach (AudioSource source in g.GetComponents<AudioSource>().Where(c => c.clip != null))
+				s.Append($"  audio {source.clip.name}: {(source.isPlaying ? "playing" : source.isPaused ? "paused" : "stopped")}\n");
 			if (g.GetComponent<SpriteRenderer>() is SpriteRenderer r) s.Append($"  sprite {r.sprite?.name}\n");
 			if (g.GetComponent<GUITexture>() is GUITexture gt) s.Append($"  texture {gt.texture?.name}\n");
 			if (g.GetComponent<Animator>() is Animator a) s.Append($"  animator state {a.state}\n");

@@ -188,13 +188,16 @@ public class BossTests : GameTest
 		Until(() => Scene == "4_1", 160);
 	}
 
-	/// <summary>Waits for the lightning boss's charge and stands the hero under it, shield up, as it
-	/// aims.</summary>
-	BossLightnightAction ShieldTheCharge()
+	/// <summary>Waits for the lightning boss's charge (in a new Boss04, unless a boss is given) and
+	/// stands the hero under it, shield up, as it aims.</summary>
+	BossLightnightAction ShieldTheCharge(BossLightnightAction boss = null)
 	{
-		Start("Boss04");
-		BossLightnightAction boss = Script<BossLightnightAction>("LightningBoss");
-		Hero.PlayerHP = 99;
+		if (boss == null)
+		{
+			Start("Boss04");
+			boss = Script<BossLightnightAction>("LightningBoss");
+			Hero.PlayerHP = 99;
+		}
 		Until(() => boss.state == BossLightnightAction.State.Attack03 && boss.TimerCount == 101, 20000);
 		Place(boss.transform.position - new Vector3(0, 3, 0), HeroAction.Direction.Up);
 		Do("key S 20", "wait 1");
@@ -206,21 +209,32 @@ public class BossTests : GameTest
 	{
 		BossLightnightAction boss = ShieldTheCharge();
 		Assert.Contains("music: Battle8", Log);
-		Assert.Equal(BossLightnightAction.State.HitShield, boss.state);
-		Assert.True(boss.isInvisible);
-		Do("key D", "wait 40");
-		Assert.Equal(BossLightnightAction.State.HitSword, boss.state);
+		// Twice: the first hit shrinks the boss away and brings it back at its size; the last wins.
+		for (int round = 0; round < 2; round++)
+		{
+			if (round > 0) ShieldTheCharge(boss);
+			Assert.Equal(BossLightnightAction.State.HitShield, boss.state);
+			Assert.True(boss.isInvisible);
+			Do("key D", "wait 40");
+			Assert.Equal(BossLightnightAction.State.HitSword, boss.state);
 
-		Until(() => boss.TimerCount < 145, 400);
-		Transform ball = boss.ChargingBall;
-		Place(ball.position - new Vector3(0, 1, 0), HeroAction.Direction.Up);
-		Do("key A", "wait 2");
-		Assert.False(ball.gameObject.activeSelf);
-		Until(() => boss.state == BossLightnightAction.State.OutOfEnergy, 150);
+			Until(() => boss.TimerCount < 145, 400);
+			Transform ball = boss.ChargingBall;
+			Place(ball.position - new Vector3(0, 1, 0), HeroAction.Direction.Up);
+			Do("key A", "wait 2");
+			Assert.False(ball.gameObject.activeSelf);
+			Until(() => boss.state == BossLightnightAction.State.OutOfEnergy, 150);
 
-		boss.BossHP = 1;
-		Place(boss.transform.position - new Vector3(0, 3, 0), HeroAction.Direction.Up);
-		Do("key D", "wait 40");
+			if (round > 0) boss.BossHP = 1;
+			Place(boss.transform.position - new Vector3(0, 3, 0), HeroAction.Direction.Up);
+			Do("key D", "wait 40");
+			if (round > 0) break;
+			Assert.Equal(4, boss.BossHP);
+			float smallest = 1;
+			Until(() => { smallest = Math.Min(smallest, boss.transform.localScale.x); return boss.state == BossLightnightAction.State.Moving; }, 150);
+			Assert.True(smallest < 0.01f);
+			Assert.Equal(0.2f, boss.transform.localScale.x, 0.01f);
+		}
 		Assert.Equal(0, boss.BossHP);
 		Assert.Contains("music: Victory1", Log);
 		Until(() => Scene == "Continue", 160);
@@ -443,15 +457,16 @@ public class BossTests : GameTest
 		Do("wait 25");
 		Assert.Equal(0, cam.position.x);
 
-		// ShurikenThreadFix started the dust a frame after it woke; spent, each cloud goes, then the holder.
-		ParticleSystem dust1 = Script<ParticleSystem>("Dust1"), dust2 = Script<ParticleSystem>("Dust2");
+		// ShurikenThreadFix started the dust a frame after it woke; spent after its 5 s, each cloud
+		// goes, then the holder.
+		ParticleSystem dust1 = Script<ParticleSystem>("Dust1");
 		Assert.True(dust1.isPlaying && dust1.enableEmission);
-		dust1.Stop();
-		Do("wait 26");
-		Assert.Null(Find("Dust1"));
+		Do("wait 200");
+		Assert.True(dust1.IsAlive());
+		Until(() => Find("Dust1") == null, 100);
+		Assert.Null(Find("Dust2"));
 		Assert.NotNull(Find("QuakeDust"));
-		dust2.Stop();
-		Do("wait 27");
+		Do("wait 1");
 		Assert.Null(Find("QuakeDust"));
 
 		GameObject sword = Script<BossRockAction>("RockBoss").sword;

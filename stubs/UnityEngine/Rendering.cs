@@ -140,16 +140,26 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>State only: playing, emitting, looping.</summary>
+	/// <summary>State only: playing, emitting, looping; one that does not loop ends once its duration
+	/// has passed after Play.</summary>
 	public class ParticleSystem : Component
 	{
 		public bool loop = true;
 		public bool enableEmission = true;
-		public bool isPlaying { get; private set; }
+		/// <summary>Seconds, Unity's default.</summary>
+		public float duration { get; } = 5;
+		bool playing;
+		float playedAt;
+		public bool isPlaying => playing && (loop || Time.time - playedAt < duration - 1e-4f);
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { isPlaying = true; if (withChildren) ForChildren(p => p.isPlaying = true); }
+		public void Play(bool withChildren) { Start(this); if (withChildren) ForChildren(Start); }
+		static void Start(ParticleSystem p)
+		{
+			if (!p.isPlaying) p.playedAt = Time.time;
+			p.playing = true;
+		}
 		public void Stop() => Stop(true);
-		void Stop(bool withChildren) { isPlaying = false; if (withChildren) ForChildren(p => p.isPlaying = false); }
+		void Stop(bool withChildren) { playing = false; if (withChildren) ForChildren(p => p.playing = false); }
 		public bool IsAlive() => IsAlive(true);
 		public bool IsAlive(bool withChildren) => isPlaying || withChildren && GetComponentsInChildren<ParticleSystem>().Any(p => p != this && p.isPlaying);
 		void ForChildren(Action<ParticleSystem> a) { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) a(p); }
