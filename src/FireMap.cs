@@ -101,6 +101,8 @@ public class FireMap: Map
 		if (isMoving) return;
 
 		CheckMovementInput ();
+		// A step just begun keeps the hold it began with, so the block's new cell is marked 11.
+		if (isMoving) return;
 		CheckActionInput ();
 		CheckSwordInput ();
 

@@ -19,8 +19,7 @@ public class MainMenu : MonoBehaviour {
 			_music.normal.background = Resources.Load<Texture2D>("Textures/MenuElements/musicmute");
 
 		Screen.SetResolution(800,480,true);
-		if(PlayerPrefs.GetInt("muteMusic") == 1)
-			SoundsManager.PlayMusic(Parameters.File.Theme2,0,true);
+		SoundsManager.PlayMusic(Parameters.File.Theme2,0,true);
 		
 		
 	}

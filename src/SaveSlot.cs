@@ -305,6 +305,7 @@ public class SaveSlot : MonoBehaviour {
 	/// at the same object.
 	/// </summary>
 	void BackMenu() {
+		PlayerPrefs.SetInt("checkMenu", 0);
 		_pauseMenu.SetActive (true);
 		SaveSlots.SetActive (false);
 	}

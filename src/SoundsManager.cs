@@ -11,8 +11,9 @@ public class SoundsManager : MonoBehaviour {
 	public int maxSoundSource = 10;
 	public int maxMusicSource = 10;
 
-	public static int muteSound;
-	public static int muteMusic;
+	// Read from the prefs at each use, so the menus' switches take effect at once.
+	public static int muteSound { get { return PlayerPrefs.GetInt("muteSound"); } }
+	public static int muteMusic { get { return PlayerPrefs.GetInt("muteMusic"); } }
 
 	private static int[] ctrlSound;
 	private static int[] ctrlMusic;
@@ -55,10 +56,6 @@ public class SoundsManager : MonoBehaviour {
 		for (int i = 0; i < maxMusicSource; i++) {
 			bgMusics[i] = soundSources[maxSoundSource+i];
 		}
-
-		// Read after the first-run defaults above, so a fresh install starts unmuted.
-		muteMusic = PlayerPrefs.GetInt("muteMusic");
-		muteSound = PlayerPrefs.GetInt("muteSound");
 	}
 	
 	void Start () {

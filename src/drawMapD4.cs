@@ -11,7 +11,7 @@ public class DrawMapD4 : MapD4 {
 		CreateMapObject();
 		DrawMap();
 		if(Application.loadedLevelName!="Boss04"){
-			if(PlayerPrefs.GetInt("muteMusic")==1) SoundsManager.PlayMusic (Parameters.File.Dungeon7,0,true);}
+			SoundsManager.PlayMusic (Parameters.File.Dungeon7,0,true);}
 	}
 
 

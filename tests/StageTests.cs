@@ -205,6 +205,8 @@ public class StageTests : GameTest
 		Press("music");
 		Assert.Equal("music[MusicOff]", ButtonStyle("music"));
 		Assert.Equal(0, PlayerPrefs.GetInt("muteMusic"));
+		SoundsManager.PlayMusic(Parameters.File.Victory1, 1);
+		Assert.True(Paused("Victory1"));
 		Press("music");
 		Assert.Equal(1, PlayerPrefs.GetInt("muteMusic"));
 		Assert.True(Playing("Dungeon5"));
@@ -212,6 +214,18 @@ public class StageTests : GameTest
 		Do("key Escape", "wait 1");
 		Assert.Equal("sound[SoundOff]", ButtonStyle("sound"));
 		Assert.Equal("music[MusicOn]", ButtonStyle("music"));
+	}
+
+	[Fact]
+	public void TheD4MusicSavedOffIsHeldPausedAndTheSwitchPlaysIt()
+	{
+		PlayerPrefs.SetString("setValue", "OK");
+		PlayerPrefs.SetInt("muteMusic", 0);
+		Start("4_2");
+		Assert.True(Paused("Dungeon7"));
+		Do("key Escape");
+		Press("music");
+		Assert.True(Playing("Dungeon7"));
 	}
 
 	[Fact]
@@ -274,6 +288,20 @@ public class StageTests : GameTest
 		Press("rate");
 		Do("wait 25");
 		Assert.StartsWith("open URL", Log.Last());
+	}
+
+	[Fact]
+	public void ASaveAfterBackOutOfTheSavePromptsSlotsStaysInTheStage()
+	{
+		Start("1_2");
+		Do("key Escape");
+		Press("mainmenu");
+		Press("yes");
+		ClickOn("Back");
+		Press("save");
+		ClickOn("Slot1_Empty");
+		Assert.Equal("1_2", Scene);
+		Assert.Equal("1_2", PlayerPrefs.GetString("slot1_stage"));
 	}
 
 	[Fact]
@@ -542,6 +570,15 @@ public class StageTests : GameTest
 		Do("key UpArrow 33", "key LeftArrow 100", "key UpArrow 30");
 		Assert.Equal((6, 4), CellD4());
 		Assert.Equal(56, TileD4(5, 4));
+	}
+
+	[Fact]
+	public void AFireBlockPulledWithoutTheShieldKeyIsKept()
+	{
+		Start("3_1");
+		Do("key RightArrow 1", "wait 25", "key RightArrow 1", "wait 25", "key DownArrow 1", "wait 2", "key UpArrow 1", "wait 40");
+		Assert.Equal(new Vector2(11, 8), Script<FireMap>("Map").CurrentPosition);
+		Assert.Equal(11, Tile(11, 9));
 	}
 
 	[Fact]

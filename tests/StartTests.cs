@@ -99,6 +99,8 @@ public class StartTests : GameTest
 		Start("MainMenu");
 		Assert.Equal("music[musicmute]", ButtonStyle("music"));
 		Assert.False(Playing("Theme2"));
+		Press("music");
+		Assert.True(Playing("Theme2"));
 	}
 
 	[Fact]
@@ -114,6 +116,13 @@ public class StartTests : GameTest
 		Press("sound");
 		Assert.Equal("sound[sound]", ButtonStyle("sound"));
 		Assert.Equal(1, PlayerPrefs.GetInt("muteSound"));
+		Assert.True(Playing("Decision1"));
+		// Switched on in a run started with sound off, the next click is heard.
+		Press("sound");
+		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		Start("MainMenu");
+		Press("sound");
+		Press("rate");
 		Assert.True(Playing("Decision1"));
 	}
 }
