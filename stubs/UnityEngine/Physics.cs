@@ -108,19 +108,20 @@ namespace UnityEngine
 		/// apart are skipped.</summary>
 		internal static void Contacts(ref HashSet<(Collider2D, Collider2D)> last, Action<GameObject, string, object> send)
 		{
-			var all = Live().Select(c => (c, box: c.Box(), listens: Listens(c.gameObject))).ToList();
+			var all = Live().Select(c => (c, box: c.Box(), listens: Listens(c.gameObject), body: Body(c))).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
-			var touching = new List<(Collider2D, Collider2D)>();
+			var pushed = new List<(Rigidbody2D, Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
-					var (a, ba, la) = all[i];
-					var (b, bb, lb) = all[j];
+					var (a, ba, la, ra) = all[i];
+					var (b, bb, lb, rb) = all[j];
 					if (ba.min.x >= bb.max.x || bb.min.x >= ba.max.x || ba.min.y >= bb.max.y || bb.min.y >= ba.max.y) continue;
 					if (Related(a.transform, b.transform)) continue;
 					int la2 = a.gameObject.layer, lb2 = b.gameObject.layer;
 					if (ignored.Contains((System.Math.Min(la2, lb2), System.Math.Max(la2, lb2)))) continue;
-					touching.Add((a, b));
+					if (ra != null && rb == null) pushed.Add((ra, a, b));
+					if (rb != null && ra == null) pushed.Add((rb, b, a));
 					if (la || lb) now.Add((a, b));
 				}
 			foreach (var (a, b) in now)
@@ -140,7 +141,7 @@ namespace UnityEngine
 				}
 			}
 			last = now;
-			foreach (var (a, b) in touching) PushApart(a, b);
+			foreach (var (body, a, b) in pushed) PushApart(body, a, b);
 		}
 
 		static Rigidbody2D Body(Collider2D c)
@@ -150,20 +151,17 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>A solid overlap of a body's collider and a collider with no body moves the body
-		/// back out, along the axis of least overlap.</summary>
-		static void PushApart(Collider2D a, Collider2D b)
+		/// <summary>A solid overlap of a body's collider a and a collider b with no body moves the
+		/// body back out, along the axis of least overlap.</summary>
+		static void PushApart(Rigidbody2D body, Collider2D a, Collider2D b)
 		{
 			if (a.isTrigger || b.isTrigger || !a.isActiveAndEnabled || !b.isActiveAndEnabled) return;
-			Rigidbody2D ra = Body(a), rb = Body(b);
-			if ((ra == null) == (rb == null)) return;
-			if (ra == null) { (a, b) = (b, a); ra = rb; }
 			var (amin, amax) = a.Box();
 			var (bmin, bmax) = b.Box();
 			float left = amax.x - bmin.x, right = bmax.x - amin.x, down = amax.y - bmin.y, up = bmax.y - amin.y;
 			if (left <= 0 || right <= 0 || down <= 0 || up <= 0) return;
 			float x = left < right ? -left : right, y = down < up ? -down : up;
-			ra.transform.position += Math.Abs(x) < Math.Abs(y) ? new Vector3(x, 0, 0) : new Vector3(0, y, 0);
+			body.transform.position += Math.Abs(x) < Math.Abs(y) ? new Vector3(x, 0, 0) : new Vector3(0, y, 0);
 		}
 	}
 }

@@ -152,8 +152,8 @@ namespace UnityEngine
 		float playedAt;
 		public bool isPlaying => playing && (loop || Time.time - playedAt < duration - 1e-4f);
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { Start(this); if (withChildren) ForChildren(Start); }
-		static void Start(ParticleSystem p)
+		public void Play(bool withChildren) { PlayOne(this); if (withChildren) ForChildren(PlayOne); }
+		static void PlayOne(ParticleSystem p)
 		{
 			if (!p.isPlaying) p.playedAt = Time.time;
 			p.playing = true;
