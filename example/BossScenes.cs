@@ -135,8 +135,7 @@ namespace Example
 			flash.SetActive(false);
 			b.FlashSkill = flash.transform;
 
-			// Its pieces at local y 0, as IceSkill puts them back after each fall; IceSkill at x 0,
-			// as it sets a piece's local x from its world x.
+			// Its pieces at local y 0, as IceSkill puts them back after each fall.
 			GameObject ice = Obj("IceSkill").At(400, 40);
 			float[] xs = { 0, -1.6f, 1.6f, -3.2f, 3.2f, -4.8f, 4.8f, -6.4f, 6.4f };
 			for (int i = 1; i <= 9; i++)

@@ -188,9 +188,9 @@ public class BossFireAction : MonoBehaviour
 
 		if(TimerCount == 0)
 		{
-			// Random.Range(int, int) excludes the upper bound, so Rand is 1 to 49 and only
-			// FireBallAttack is reachable.
-			Rand = Random.Range(1, 50);
+			// Random.Range(int, int) excludes the upper bound, so Rand is 1 to 100: 25% circle,
+			// 25% extend and 50% fireball attack.
+			Rand = Random.Range(1, 101);
 			if(Rand > 75)
 			{
 				CircleAttack();

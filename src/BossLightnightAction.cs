@@ -204,7 +204,7 @@ public class BossLightnightAction : MonoBehaviour
 		if(TimerCount > 501)
 		{
 		}
-		else if(TimerCount % 50 == 0)
+		else if(TimerCount % 50 == 0 && TimerCount > 0)
 		{
 			ThunderLight.position = 
 				new Vector3(Hero.position.x + Random.Range(-2.0f, 2.0f), Hero.position.y + Random.Range(-1.0f, 1.0f), ThunderLight.position.z);

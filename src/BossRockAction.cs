@@ -413,9 +413,8 @@ void Prologue(){
             }
         }
         
-        // Compares the y position against Screen.width, so the hand counts as gone only once it
-        // passes that many pixels up.
-        if(Camera.main.WorldToScreenPoint(LeftHand.position).y > Screen.width){
+        // The hand counts as gone once it passes the top of the screen.
+        if(Camera.main.WorldToScreenPoint(LeftHand.position).y > Screen.height){
             status = Status.None;
         }
     }
@@ -464,7 +463,7 @@ void Prologue(){
             }
         }
         
-        if(Camera.main.WorldToScreenPoint(RightHand.position).y > Screen.width){
+        if(Camera.main.WorldToScreenPoint(RightHand.position).y > Screen.height){
             status = Status.None;
         }
     }

@@ -33,11 +33,16 @@ public class FireMap: Map
 	/// This is the tile hidden under the held block. The value -1 means nothing is saved.
 	/// </summary>
 	int OriginCell;
+	/// <summary>
+	/// This is the block cell that OriginCell was saved under.
+	/// </summary>
+	Transform OriginObject;
 	public Vector2 CurrentPosition;
 	Vector2 NextPosition;
 	public bool isMoving = false;
 	public float Speed;
 	bool isHavingKey = false;
+	bool isSwitched = false;
 
 	public Sprite Default2ndSprite;
 
@@ -315,8 +320,14 @@ public class FireMap: Map
 					break;
 				}
 
+				// A block other than the one whose cell OriginCell was saved under hides nothing
+				// known, so its vacated cell gets floor.
+				if (action != Action.None && PullObject != OriginObject)
+					OriginCell = -1;
+
 				// The tile under the hero is acted on each idle frame with no action input. This
-				// covers the key (10), the exit (12) and the switch (7 or 8).
+				// covers the key (10), the exit (12) and the switch (7 or 8), which flips once per
+				// arrival.
 				switch (MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y])
 				{
 				case 10:
@@ -381,11 +392,13 @@ public class FireMap: Map
 	}
 
 	/// <summary>
-	/// Standing on a switch flips it between 7 and 8. The tile code, the object name and the
+	/// Stepping onto a switch flips it between 7 and 8. The tile code, the object name and the
 	/// animation state are kept in step.
 	/// </summary>
 	void SwitchDirection()
 	{
+		if (isSwitched) return;
+		isSwitched = true;
 		if (MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y] == 8)
 		{
 			MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y] = 7;
@@ -1028,7 +1041,7 @@ public class FireMap: Map
 					Cells [(int)CurrentPosition.x,(int)CurrentPosition.y + 2].GetComponent<Animator> ().Play (OriginCell.ToString ());
 					OriginCell = -1;
 				}
-				else if (CurrentPosition.y < 11 && MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y + 3] == 0)
+				else if (CurrentPosition.y + 2 < 11 && MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y + 3] == 0)
 				{
 					MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y + 2] = 2;
 					Cells [(int)CurrentPosition.x, (int)CurrentPosition.y + 2].gameObject.name = "2";
@@ -1152,6 +1165,7 @@ public class FireMap: Map
 	{
 		HeroScript.isControllable = true;
 		isMoving = false;
+		isSwitched = false;
 		HeroStatus = Status.None;
 		if (action != Action.None)
 			CheckCurrentPosition ();
@@ -1201,6 +1215,7 @@ public class FireMap: Map
 			// is not lost. The check there is OriginCell > 0, so a saved 0 or the -1 reset value
 			// restores nothing.
 			OriginCell = MapTileArray [(int)FacingPosition.x, (int)FacingPosition.y];
+			OriginObject = Cells [(int)FacingPosition.x, (int)FacingPosition.y].transform;
 			// The covered tile's sprite is copied onto the ground layer so it stays visible under
 			// the block, because the cell itself is renamed and re-animated as 11.
 			Ground [(int)FacingPosition.x, (int)FacingPosition.y].GetComponent<SpriteRenderer> ().sprite = Cells [(int)FacingPosition.x, (int)FacingPosition.y].GetComponent<SpriteRenderer> ().sprite;

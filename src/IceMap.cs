@@ -44,6 +44,7 @@ public class IceMap : Map {
 	public float Speed;
 	private bool isHavingKey = false;
 	private bool isPlaying=false;
+	private bool isSwitched=false;
 	
 	#endregion
 	
@@ -122,6 +123,7 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
+					isSwitched=false;
 					MoveUp();
 				} else{
 					HeroScript.PlayAnimation("IdleUp");
@@ -136,6 +138,7 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
+					isSwitched=false;
 					MoveDown();
 				}
 				else{
@@ -151,6 +154,7 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
+					isSwitched=false;
 					MoveLeft();
 				}
 				else{
@@ -166,6 +170,7 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
+					isSwitched=false;
 					MoveRight();
 				}
 				else{
@@ -183,16 +188,18 @@ public class IceMap : Map {
 		}
 		
 		// Tile effects fire for the cell the hero stands on, checked every frame while no action
-		// is held. On a switch tile this flips it again each frame until the hero leaves or acts.
+		// is held. A switch tile flips once per walk onto it; each walk clears isSwitched.
 		if (HeroScript.act == HeroAction.Action.None) {
 			switch (MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y]) {
 			case 17:
+				if (!isSwitched)
 				{
 				  	SwitchDirection();
 					SoundsManager.PlaySound(Parameters.File.Push,0,1f,false);
 				}
 				break;
 			case 18:
+				if (!isSwitched)
 				{
 					
 					SwitchDirection();
@@ -343,6 +350,7 @@ public class IceMap : Map {
 	/// </summary>
 	void SwitchDirection()
 	{
+		isSwitched=true;
 		if(MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y]==17)
 		{
 			MapTileArray  [(int)CurrentPosition.x, (int)CurrentPosition.y]=18;
@@ -703,9 +711,8 @@ public class IceMap : Map {
 
 	
 
-			// The condition is tested with dir but the slide follows facingDir. A mismatch can
-			// test one cell and slide toward another.
-			if (CheckFallingCondition(HeroScript.dir))
+			// The condition is tested with facingDir, the way the slide goes.
+			if (CheckFallingCondition(HeroScript.facingDir))
 			{
 				switch(HeroScript.facingDir)
 				{

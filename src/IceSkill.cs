@@ -156,7 +156,7 @@ public class IceSkill : MonoBehaviour {
                 effect.transform.position = IceSkills[index].position;
                 effect.particleSystem.Play();
                 
-                IceSkills[index].localPosition = new Vector2(IceSkills[index].position.x,0);
+                IceSkills[index].localPosition = new Vector2(IceSkills[index].localPosition.x,0);
                 IceSkills[index].localScale = new Vector3(0,0,1);
                 IceSkills[index].gameObject.SetActive(false);
                 if (PlayerPrefs.GetInt("muteSound") == 1)

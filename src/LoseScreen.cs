@@ -27,7 +27,7 @@ public class LoseScreen : MonoBehaviour {
 		if(GUI.Button(new Rect (Screen.width/2.5f, Screen.height/1.8f, Screen.width * 0.1675f , Screen.height * 4.3f/48f), 
 		              string.Empty, MainMenu))
 		{
-
+			Time.timeScale = 1.0f;
 			Application.LoadLevel("MainMenu");
 		}
 	}

@@ -151,9 +151,6 @@ public class MainMenu : MonoBehaviour {
 				_music.hover.background = Resources.Load<Texture2D>("Textures/MenuElements/music1");
 				_music.active.background = Resources.Load<Texture2D>("Textures/MenuElements/music1");
 				PlayerPrefs.SetInt("muteMusic", 1);
-				// This click plays regardless of the sound setting, and again below if sound is
-				// on, so it can play twice.
-				SoundsManager.PlaySound(Parameters.File.Decision1,0,0.7f, false);
 				SoundsManager.ResumeAllMusic();
 				if(PlayerPrefs.GetInt("muteSound") == 1) SoundsManager.PlaySound(Parameters.File.Decision1,0,0.7f, false);
 			}

@@ -366,10 +366,11 @@ public class MovementD4 : MonoBehaviour {
                     if (change2)
                     {
                         // CheckElectricOff returns true only for cells not recorded at start as
-                        // off-trap origins, so those traps are left to the loops below.
+                        // off-trap origins, so those traps are left to the loops below. The push
+                        // sound plays once a trap, at its first cell.
                         if (CheckElectricOff(x, y))
                         {
-                            if(PlayerPrefs.GetInt("muteSound") == 1)
+                            if(PlayerPrefs.GetInt("muteSound") == 1 && (TileMap[x, y] == 48 || TileMap[x, y] == 60))
                             {
                                 SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                             }
@@ -410,7 +411,7 @@ public class MovementD4 : MonoBehaviour {
                     {
                         if (CheckElectricOff(x, y))
                         {
-                            if (PlayerPrefs.GetInt("muteSound") == 1)
+                            if (PlayerPrefs.GetInt("muteSound") == 1 && (TileMap[x, y] == 4 || TileMap[x, y] == 72))
                             {
                                 SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                             }

@@ -152,7 +152,6 @@ public class PauseMenu : MonoBehaviour
 						} else {
 								_music.normal.background = Resources.Load<Texture2D> ("Textures/MenuItems/MusicOn");
 								PlayerPrefs.SetInt ("muteMusic", 1);
-								SoundsManager.PlaySound(Parameters.File.Decision1,0,0.7f,false);
 								SoundsManager.ResumeAllMusic ();
 							if (PlayerPrefs.GetInt("muteSound")==1){
 				

@@ -111,11 +111,6 @@ public class SaveSlot : MonoBehaviour {
 					
 					GameObject.Find ("SaveSlots").SetActive(false);
 
-					if(PlayerPrefs.GetInt("muteSound") == 1)
-					{
-						SoundsManager.PlaySound(Parameters.File.Decision1);
-					}
-
 					if(PlayerPrefs.GetInt("muteMusic") == 1)
 					{
 						SoundsManager.ResumeAllMusic();

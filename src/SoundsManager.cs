@@ -270,13 +270,14 @@ public class SoundsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Flags are cleared as each slot restarts, so a second ResumeAll call has no effect.
+    /// Flags are cleared as each slot restarts, so a second ResumeAll call has no effect. A muted
+    /// channel stays paused and flagged, for its Resume method on unmute.
     /// </summary>
     public static void ResumeAll()
     {
         for (int i = 0; i < effectSounds.Length; i++)
         {
-            if (ctrlSound[i] == 1)
+            if (ctrlSound[i] == 1 && muteSound == 1)
             {
                 effectSounds[i].Play();
                 ctrlSound[i] = 0;
@@ -285,7 +286,7 @@ public class SoundsManager : MonoBehaviour {
         
         for (int i = 0; i < bgMusics.Length; i++)
         {
-            if (ctrlMusic[i] == 1)
+            if (ctrlMusic[i] == 1 && muteMusic == 1)
             {
                 bgMusics[i].Play();
                 ctrlMusic[i] = 0;

@@ -104,13 +104,13 @@ public class Control : MonoBehaviour {
 					{
 						// The lower-left zone is x below width/3.5 and y below height/2.5, the pad
 						// area. With a pad finger and a second finger down, a miss leaves the
-						// state alone. This reads touch 1, so it assumes at least two touches.
+						// state alone. Touch 1 is read only when there are two touches.
 						if (Input.GetTouch(0).position.x < Screen.width / 3.5f)
 						{
 							if (Input.GetTouch(0).position.y < Screen.height / 2.5f)
 							{
-								if (Input.GetTouch(1).position.x < Screen.width / 3.5f && Input.GetTouch(1).position.y > Screen.height / 2.5f ||
-								    Input.GetTouch(1).position.x >= Screen.width / 3.5f && Input.GetTouch(1).position.y <= Screen.height)
+								if (Input.touchCount > 1 && (Input.GetTouch(1).position.x < Screen.width / 3.5f && Input.GetTouch(1).position.y > Screen.height / 2.5f ||
+								    Input.GetTouch(1).position.x >= Screen.width / 3.5f && Input.GetTouch(1).position.y <= Screen.height))
 								{
 									return;
 								}

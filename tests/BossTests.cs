@@ -407,6 +407,18 @@ public class BossTests : GameTest
 	}
 
 	[Fact]
+	public void TheFireBossAlsoDrawsItsFireballsInOrPushesThemOut()
+	{
+		Start("Boss03");
+		BossFireAction boss = Script<BossFireAction>("FireBoss");
+		Hero.PlayerHP = 99;
+		Until(() => Log.Contains("sound: Darkness3"), 1500);
+		float reach = Vector2.Distance(boss.FireBalls[0].position, boss.transform.position);
+		Do("wait 50");
+		Assert.True(Math.Abs(Vector2.Distance(boss.FireBalls[0].position, boss.transform.position) - reach) > 0.5f);
+	}
+
+	[Fact]
 	public void LightningBossThunderStrikesWhereItsMarkerWasAndItsLightningHurts()
 	{
 		Start("Boss04");

@@ -386,6 +386,8 @@ public class StageTests : GameTest
 		Assert.Equal(8, Tile(9, 2));
 		Walk("L . U2");
 		Assert.Equal(19, Tile(8, 3));
+		Assert.Equal(18, Tile(14, 7));
+		Assert.Single(Log, l => l == "sound: Push");
 		Walk("R2 U4 L . .");
 		Assert.Equal(new Vector2(9, 3), Script<IceMap>("Map").CurrentPosition);
 		Walk("U");
@@ -408,7 +410,10 @@ public class StageTests : GameTest
 		Assert.Equal(10, Tile(15, 9));
 		Walk("R");
 		Assert.Equal(new[] { 2, 12, 12 }, new[] { Tile(15, 9), Tile(18, 9), Tile(1, 9) });
-		Walk("R3");
+		Walk("R");
+		Assert.Equal(8, Tile(16, 9));
+		Assert.Single(Log, l => l == "sound: Push");
+		Walk("R2");
 		Assert.Equal("3_2", Scene);
 	}
 
@@ -420,6 +425,7 @@ public class StageTests : GameTest
 		Assert.Equal((3, 18), CellD4());
 		Assert.Equal(1, Find("Hero").transform.localScale.x);
 		Do("key LeftArrow 33");
+		Assert.Equal(3, Log.Count(l => l == "sound: Push"));
 		Assert.Equal(new[] { 4, 0, 5, 48, 56, 52, 60, 68, 64 }, new[] { TileD4(5, 3), TileD4(5, 4), TileD4(5, 5), TileD4(5, 15), TileD4(5, 16), TileD4(5, 17), TileD4(1, 13), TileD4(2, 13), TileD4(3, 13) });
 		Do("wait 20", "key RightArrow 33", "wait 60");
 		Assert.Equal((6, 1), CellD4());
@@ -582,6 +588,20 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void AFireBlockGrabbedAfterAnotherLeavesFloorBehind()
+	{
+		Start("3_1");
+		Walk("R2");
+		Do("key DownArrow", "key S+UpArrow 25", "wait 10");
+		Walk("L D");
+		Script<Map>("Map").MapTileArray[11, 8] = 11;
+		Do("key RightArrow", "key S+RightArrow 2", "key S 20");
+		Assert.Equal(new[] { 1, 11 }, new[] { Tile(11, 9), Tile(12, 9) });
+		Do("key UpArrow 3", "key S+DownArrow 30");
+		Assert.Equal(new[] { 1, 11 }, new[] { Tile(11, 8), Tile(11, 9) });
+	}
+
+	[Fact]
 	public void TheD4DoorOpensOnlyWithTheKey()
 	{
 		Start("4_2");
@@ -626,5 +646,9 @@ public class StageTests : GameTest
 		Do("wait 1");
 		Assert.Equal(Control.HeroAction.None, Pad.Act);
 		Assert.Equal(Control.Naviga.UP, Pad.Direction);
+		Do("wait 5");
+		Input.HoldTouch(20, 470, 3);
+		Do("wait 3");
+		Assert.Equal(Control.Naviga.NONE, Pad.Direction);
 	}
 }
