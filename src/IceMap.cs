@@ -123,7 +123,6 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
-					isSwitched=false;
 					MoveUp();
 				} else{
 					HeroScript.PlayAnimation("IdleUp");
@@ -138,7 +137,6 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
-					isSwitched=false;
 					MoveDown();
 				}
 				else{
@@ -154,7 +152,6 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
-					isSwitched=false;
 					MoveLeft();
 				}
 				else{
@@ -170,7 +167,6 @@ public class IceMap : Map {
 					HeroScript.isControllable=false;
 					isMoving = true;
 					isPlaying=false;
-					isSwitched=false;
 					MoveRight();
 				}
 				else{
@@ -187,8 +183,11 @@ public class IceMap : Map {
 			break;
 		}
 		
+		// A walk begun above has already moved CurrentPosition to its target.
+		if (isMoving) isSwitched=false;
+
 		// Tile effects fire for the cell the hero stands on, checked every frame while no action
-		// is held. A switch tile flips once per walk onto it; each walk clears isSwitched.
+		// is held. A switch tile flips once per walk onto it.
 		if (HeroScript.act == HeroAction.Action.None) {
 			switch (MapTileArray [(int)CurrentPosition.x, (int)CurrentPosition.y]) {
 			case 17:
