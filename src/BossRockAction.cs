@@ -370,9 +370,8 @@ void Prologue(){
         LeftHand.Translate(Vector2.up * Time.deltaTime*10);
         foreach(Transform rock in Rocks){
         if(CheckCollision(LeftHand,rock) && rock.name != "eye" && rock.gameObject.activeInHierarchy){
-                Transform effect = HitEffect.gameObject.transform;
-                effect.position = rock.position;
-                effect.particleSystem.Play();
+                HitEffect.position = rock.position;
+                HitEffect.particleSystem.Play();
                 
                 rock.gameObject.SetActive(false);
                 
@@ -385,9 +384,8 @@ void Prologue(){
         // The eye can only be hit when it is the last point left, at HP 1. Destroying it ends the
         // fight and reveals the sword.
         if(CheckCollision(LeftHand,rock) && rock.name == "eye" && MonsterHP ==1 && rock.gameObject.activeInHierarchy){
-                Transform effect = HitEffect.gameObject.transform;
-                effect.position = rock.position;
-                effect.particleSystem.Play();
+                HitEffect.position = rock.position;
+                HitEffect.particleSystem.Play();
                 
                 rock.gameObject.SetActive(false);
                 
@@ -423,9 +421,8 @@ void Prologue(){
          foreach(Transform rock in Rocks){
             
          if(CheckCollision(RightHand,rock) && rock.name != "eye" && rock.gameObject.activeInHierarchy){
-                Transform effect = HitEffect.gameObject.transform;
-                effect.position = rock.position;
-                effect.particleSystem.Play();
+                HitEffect.position = rock.position;
+                HitEffect.particleSystem.Play();
                 
                 rock.gameObject.SetActive(false);
                 
@@ -435,9 +432,8 @@ void Prologue(){
                 SetBossSpeed();
             }
          if(CheckCollision(RightHand,rock) && rock.name == "eye" && MonsterHP ==1 && rock.gameObject.activeInHierarchy){
-                Transform effect = HitEffect.gameObject.transform;
-                effect.position = rock.position;
-                effect.particleSystem.Play();
+                HitEffect.position = rock.position;
+                HitEffect.particleSystem.Play();
                 
                 rock.gameObject.SetActive(false);
                 

@@ -377,20 +377,17 @@ public class Control : MonoBehaviour {
 			J.GetComponent <Transform>().position = pos;
 			
 			if (pos.x == 0f && pos.y == 0f) J.transform.Translate(touchDeltaPosition.x * 0.015f, touchDeltaPosition.y * 0.015f, 0f);
-			Vector2 A;
 			Vector2 OldPosJoystick = J.transform.localPosition;
 			float mag = OldPosJoystick.sqrMagnitude;
 			
 			
 			
 			if (mag < Mathf.Pow (1f, 2)){
-				A = OldPosJoystick;
-				J.transform.localPosition = A;
+				J.transform.localPosition = OldPosJoystick;
 			}
 			else
 			{
-				A = OldPosJoystick.normalized * 1f;
-				J.transform.localPosition = A;
+				J.transform.localPosition = OldPosJoystick.normalized * 1f;
 			}
 			
 		}

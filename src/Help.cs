@@ -43,10 +43,10 @@ public class Help : MonoBehaviour {
 			
 			// From Screen1 Next goes to Screen2; from any other sprite it goes to Screen3, so Next
 			// on the last page stays there.
-			if(((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite == Screen1){
-				((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite  = Screen2;
+			if(gameObject.GetComponent<SpriteRenderer>().sprite == Screen1){
+				gameObject.GetComponent<SpriteRenderer>().sprite  = Screen2;
 			}else{
-				((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite  = Screen3;
+				gameObject.GetComponent<SpriteRenderer>().sprite  = Screen3;
 			}
 		}
 
@@ -58,10 +58,10 @@ public class Help : MonoBehaviour {
 			
 			// Mirror of Next: Screen3 goes back to Screen2, anything else to Screen1, so Prev on
 			// the first page stays there.
-			if(((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite == Screen3){
-				((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite  = Screen2;
+			if(gameObject.GetComponent<SpriteRenderer>().sprite == Screen3){
+				gameObject.GetComponent<SpriteRenderer>().sprite  = Screen2;
 			}else{
-				((GameObject)transform.gameObject).GetComponent<SpriteRenderer>().sprite  = Screen1;
+				gameObject.GetComponent<SpriteRenderer>().sprite  = Screen1;
 			}
 		}
 		//Menu button

@@ -38,7 +38,7 @@ public class Intro : MonoBehaviour {
 
 	private void OnGUI () {
 		//Skip button
-		if(GUI.Button(new Rect ((float)(Screen.width * 69/80),(float)(Screen.height * 43/48), Screen.width * 0.1125f, Screen.height * 4f/48f), 
+		if(GUI.Button(new Rect (Screen.width * 69/80, Screen.height * 43/48, Screen.width * 0.1125f, Screen.height * 4f/48f), 
 		              string.Empty, skip)){
 			// With sound on, the level load waits for the click clip to finish so it is heard.
 			if(PlayerPrefs.GetInt("muteSound") == 1){

@@ -17,7 +17,6 @@ public class MovementD4 : MonoBehaviour {
     public static bool electric;
     Vector2[] electricOff;
     Vector2[] verElectricOff;
-    Vector2 v2;
     int d, c;
 
     //tham chieu sang script Vẽ Bản đồ để cập nhật hình ảnh
@@ -102,14 +101,12 @@ public class MovementD4 : MonoBehaviour {
             {
                 if (TileMap[x, y] == 4) //hor electric off
                 {
-                    v2 = new Vector2(x, y);
-                    electricOff[d++] = v2;
+                    electricOff[d++] = new Vector2(x, y);
                     
                 }
                 if (TileMap[x, y] == 72) //ver electric off
                 {
-                   v2 = new Vector2(x, y);
-                   verElectricOff[c++] = v2;
+                   verElectricOff[c++] = new Vector2(x, y);
                     
                 }
             }

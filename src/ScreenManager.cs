@@ -48,7 +48,7 @@ public class ScreenManager : MonoBehaviour {
 
 		// Same retry guard as the save screen. The pause button and Control object are hidden and
 		// all sound paused before the game freezes.
-		if(UnityEngine.Input.GetKeyDown(KeyCode.Escape) && PlayerPrefs.GetInt("retry") == 0) {
+		if(Input.GetKeyDown(KeyCode.Escape) && PlayerPrefs.GetInt("retry") == 0) {
 				
 				_pauseMenu.SetActive (true);
 				buttonpause.SetActive(false);

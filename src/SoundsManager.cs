@@ -47,7 +47,7 @@ public class SoundsManager : MonoBehaviour {
 		}
 		// This also collects AudioSources on child objects and any already on this object, so
 		// extra sources shift which slot each one lands in.
-		UnityEngine.AudioSource[] soundSources = GetComponentsInChildren<AudioSource>();
+		AudioSource[] soundSources = GetComponentsInChildren<AudioSource>();
 
 		for (int i = 0; i < maxSoundSource; i++) {
 			effectSounds[i] = soundSources[i];
