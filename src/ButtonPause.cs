@@ -43,7 +43,7 @@ public class ButtonPause : MonoBehaviour {
 	/// Shows the retry object instead of the pause menu; otherwise it freezes the game the same way
 	/// as Pause.
 	/// </summary>
-	void _YES()
+	void ShowRetry()
 	{
 		this.gameObject.SetActive (false);
 		retry.SetActive (true);
@@ -65,10 +65,10 @@ public class ButtonPause : MonoBehaviour {
 			Invoke ("Pause", SoundsManager.LengthClip (Parameters.File.Decision1));
 		}
 		if (GUI.Button (new Rect (Screen.width * 7.5f / 8, Screen.height * 0.020833334f, Screen.width * 0.075f, Screen.height * 0.125f), string.Empty, _reset)) {
-			// The retry flag is stored at click time, before the delayed _YES call runs.
+			// The retry flag is stored at click time, before the delayed ShowRetry call runs.
 			PlayerPrefs.SetInt ("retry",1);
 			if(PlayerPrefs.GetInt("muteSound")==1) SoundsManager.PlaySound(Parameters.File.Decision1);
-			Invoke ("_YES", SoundsManager.LengthClip (Parameters.File.Decision1));
+			Invoke ("ShowRetry", SoundsManager.LengthClip (Parameters.File.Decision1));
 		}
 	}
 

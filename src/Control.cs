@@ -48,9 +48,9 @@ public class Control : MonoBehaviour {
 	/// Counters for presses held on Hand, Sword and Crossbow: only the first frame of a press sets
 	/// the action, and later frames clear it, so holding down acts once.
 	/// </summary>
-	int n1 = 0;
-	int n2 = 0;
-	int n3 = 0;
+	int handPressFrames = 0;
+	int swordPressFrames = 0;
+	int crossbowPressFrames = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -123,20 +123,20 @@ public class Control : MonoBehaviour {
 						if(Hand.GetComponent <HandButton>().Activated == true) 
 						{
 							NoHitButton(Hand, ActNoClick);
-							n1 = 0;
+							handPressFrames = 0;
 						}
 						
 						
 						if(Sword.GetComponent <SwordButton>().Activated == true) 
 						{
 							NoHitButton(Sword, SwNoClick);
-							n2 = 0;
+							swordPressFrames = 0;
 						}
 						
 						if(Crossbow.GetComponent <CrossbowButton>().Activated == true) 
 						{
 							NoHitButton(Crossbow, CrNoClick);
-							n3 = 0;
+							crossbowPressFrames = 0;
 						}
 						if(Shield.GetComponent <ShieldButton>().Activated == true) ShieldNoHit();
 
@@ -158,20 +158,20 @@ public class Control : MonoBehaviour {
 			if(Hand.GetComponent <HandButton>().Activated == true) 
 			{
 				NoHitButton(Hand, ActNoClick);
-				n1 = 0;
+				handPressFrames = 0;
 			}
 			
 			
 			if(Sword.GetComponent <SwordButton>().Activated == true) 
 			{
 				NoHitButton(Sword, SwNoClick);
-				n2 = 0;
+				swordPressFrames = 0;
 			}
 			
 			if(Crossbow.GetComponent <CrossbowButton>().Activated == true) 
 			{
 				NoHitButton(Crossbow, CrNoClick);
-				n3 = 0;
+				crossbowPressFrames = 0;
 			}
 			if(Shield.GetComponent <ShieldButton>().Activated == true) ShieldNoHit();
 			
@@ -236,9 +236,9 @@ public class Control : MonoBehaviour {
 			
 			if(Hand.GetComponent <HandButton>().Activated == true) 
 			{
-				n1 += 1;
+				handPressFrames += 1;
 				
-				if (n1 == 1) HitButton(Hand ,ActClick, HeroAction.Hand);
+				if (handPressFrames == 1) HitButton(Hand ,ActClick, HeroAction.Hand);
 				else DelayAction();
 				
 			}
@@ -251,9 +251,9 @@ public class Control : MonoBehaviour {
 			
 			if(Sword.GetComponent <SwordButton>().Activated == true) 
 			{
-				n2 += 1;
+				swordPressFrames += 1;
 				
-				if (n2 == 1) HitButton(Sword,SwClick, HeroAction.Sword);
+				if (swordPressFrames == 1) HitButton(Sword,SwClick, HeroAction.Sword);
 				else DelayAction();
 			}
 			else return;
@@ -265,9 +265,9 @@ public class Control : MonoBehaviour {
 			if(Crossbow.GetComponent <CrossbowButton>().Activated == true) 
 			{
 				
-				n3 += 1;
+				crossbowPressFrames += 1;
 				
-				if (n3 == 1) HitButton(Crossbow,CrClick, HeroAction.Crossbow);
+				if (crossbowPressFrames == 1) HitButton(Crossbow,CrClick, HeroAction.Crossbow);
 				else DelayAction();
 				
 			}
@@ -410,20 +410,20 @@ public class Control : MonoBehaviour {
 					if(Hand.GetComponent <HandButton>().Activated == true) 
 					{
 						NoHitButton(Hand, ActNoClick);
-						n1 = 0;
+						handPressFrames = 0;
 					}
 					
 					
 					if(Sword.GetComponent <SwordButton>().Activated == true) 
 					{
 						NoHitButton(Sword, SwNoClick);
-						n2 = 0;
+						swordPressFrames = 0;
 					}
 					
 					if(Crossbow.GetComponent <CrossbowButton>().Activated == true) 
 					{
 						NoHitButton(Crossbow, CrNoClick);
-						n3 = 0;
+						crossbowPressFrames = 0;
 					}
 					if(Shield.GetComponent <ShieldButton>().Activated == true) ShieldNoHit();
 				}

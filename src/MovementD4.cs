@@ -10,14 +10,14 @@ public class MovementD4 : MonoBehaviour {
     bool isHavingKey;
 
     bool ismoving = true;
-    bool change1, change2;
+    bool barriersFlipped, trapsFlipped;
     bool _switch;
 
     //cong tac bat dien
     public static bool electric;
     Vector2[] electricOff;
     Vector2[] verElectricOff;
-    int d, c;
+    int electricOffCount, verElectricOffCount;
 
     //tham chieu sang script Vẽ Bản đồ để cập nhật hình ảnh
     DrawMapD4 mapD4;
@@ -94,19 +94,20 @@ public class MovementD4 : MonoBehaviour {
         verElectricOff = new Vector2[20];
         // Records where horizontal (4) and vertical (72) electric traps start while they are off.
         // These traps run opposite to all others when a 15 plate is pressed. More than 20 of
-        // either kind would overrun the arrays. d and c keep the counts for the rest of the level.
+        // either kind would overrun the arrays. electricOffCount and verElectricOffCount keep the
+        // counts for the rest of the level.
         for(int x = 0; x < 12; x++)
         {
             for (int y = 0; y < 20; y++)
             {
                 if (TileMap[x, y] == 4) //hor electric off
                 {
-                    electricOff[d++] = new Vector2(x, y);
+                    electricOff[electricOffCount++] = new Vector2(x, y);
                     
                 }
                 if (TileMap[x, y] == 72) //ver electric off
                 {
-                   verElectricOff[c++] = new Vector2(x, y);
+                   verElectricOff[verElectricOffCount++] = new Vector2(x, y);
                     
                 }
             }
@@ -292,14 +293,14 @@ public class MovementD4 : MonoBehaviour {
             // Each fresh press of a 17 plate flips the shared barrier state. When true, 9 becomes
             // 10 and 12 becomes 11. When false, the swap runs the other way. Every barrier on the
             // map changes at once.
-            change1 = !change1;
+            barriersFlipped = !barriersFlipped;
             TileMap[row, col] = 18;
             mapD4.UpdateMap(row, col, 18);
             for (int x = 0; x < 12; x++)
             {
                 for (int y = 0; y < 20; y++)
                 {
-                    if (change1)
+                    if (barriersFlipped)
                     {
                         if (TileMap[x, y] == 9)
                         {
@@ -349,7 +350,7 @@ public class MovementD4 : MonoBehaviour {
             // Each fresh press of a 15 plate flips every electric trap on the map. The first pass
             // handles traps not listed in electricOff or verElectricOff. The second pass then sets
             // the listed ones to the opposite state, so the two groups always alternate.
-            change2 = !change2;
+            trapsFlipped = !trapsFlipped;
             TileMap[row, col] = 16;
             mapD4.UpdateMap(row, col, 16);
             for (int x = 0; x < 12; x++)
@@ -360,7 +361,7 @@ public class MovementD4 : MonoBehaviour {
                     // three rows (x, x+1, x+2). The middle cell is 0 while a trap is off and 56 or
                     // 68 while it is on. Writing y+1 or x+1 assumes the trap is not on the last
                     // column or row.
-                    if (change2)
+                    if (trapsFlipped)
                     {
                         // CheckElectricOff returns true only for cells not recorded at start as
                         // off-trap origins, so those traps are left to the loops below. The push
@@ -441,17 +442,17 @@ public class MovementD4 : MonoBehaviour {
                     }
                 }
             }
-            if (change2)
+            if (trapsFlipped)
             {
-                if (d > 0)
+                if (electricOffCount > 0)
                 {
                     if (PlayerPrefs.GetInt("muteSound") == 1)
                     {
                         SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                     }
-                    // Only d and c entries are filled. Entries past that in the 20-slot arrays are
-                    // still (0, 0) and must not be read.
-                    for (int i = 0; i < d; i++)
+                    // Only the first electricOffCount and verElectricOffCount entries are filled.
+                    // Entries past that in the 20-slot arrays are still (0, 0) and must not be read.
+                    for (int i = 0; i < electricOffCount; i++)
                     {
                         TileMap[(int)electricOff[i].x, (int)electricOff[i].y] = 48;
                         mapD4.UpdateMap((int)electricOff[i].x, (int)electricOff[i].y, 48);
@@ -463,13 +464,13 @@ public class MovementD4 : MonoBehaviour {
                         mapD4.UpdateMap((int)electricOff[i].x, (int)electricOff[i].y + 2, 52);
                     }
                 }
-                if (c > 0)
+                if (verElectricOffCount > 0)
                 {
                     if (PlayerPrefs.GetInt("muteSound") == 1)
                     {
                         SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                     }
-                    for (int i = 0; i < c; i++)
+                    for (int i = 0; i < verElectricOffCount; i++)
                     {
                         TileMap[(int)verElectricOff[i].x, (int)verElectricOff[i].y] = 60;
                         mapD4.UpdateMap((int)verElectricOff[i].x, (int)verElectricOff[i].y, 60);
@@ -484,13 +485,13 @@ public class MovementD4 : MonoBehaviour {
             }
             else
             {
-                if ( d  >0 )
+                if ( electricOffCount  >0 )
                 {
                     if (PlayerPrefs.GetInt("muteSound") == 1)
                     {
                         SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                     }
-                    for (int i = 0; i < d; i++)
+                    for (int i = 0; i < electricOffCount; i++)
                     {
                         TileMap[(int)electricOff[i].x, (int)electricOff[i].y] = 4;
                         mapD4.UpdateMap((int)electricOff[i].x, (int)electricOff[i].y, 4);
@@ -502,14 +503,14 @@ public class MovementD4 : MonoBehaviour {
                         mapD4.UpdateMap((int)electricOff[i].x, (int)electricOff[i].y + 2, 5);
                     }
                 }
-                if (c > 0)
+                if (verElectricOffCount > 0)
                 {
                     if (PlayerPrefs.GetInt("muteSound") == 1)
                     {
                         SoundsManager.PlaySound(Parameters.File.Push, 0, 1f, false);
                     }
 
-                    for (int i = 0; i < c; i++)
+                    for (int i = 0; i < verElectricOffCount; i++)
                     {
                         TileMap[(int)verElectricOff[i].x, (int)verElectricOff[i].y] = 72;
                         mapD4.UpdateMap((int)verElectricOff[i].x, (int)verElectricOff[i].y, 72);
@@ -668,7 +669,7 @@ public class MovementD4 : MonoBehaviour {
     {
         bool a = true;
         bool b = true;
-        for(int i = 0; i < d; i++)
+        for(int i = 0; i < electricOffCount; i++)
         {
             if (x == electricOff[i].x && y == electricOff[i].y)
             {
@@ -676,7 +677,7 @@ public class MovementD4 : MonoBehaviour {
             }
         }
 
-        for(int i = 0; i < c; i++)
+        for(int i = 0; i < verElectricOffCount; i++)
         {
             if (x == verElectricOff[i].x && y == verElectricOff[i].y)
             {
