@@ -4,7 +4,7 @@ using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue "The four bosses, the lose screen, and the effect helpers". Fights are driven
+/// <summary>The four bosses, the lose screen, and the effect helpers. Fights are driven
 /// through the scenes' own scripts; where typed input would take too long the test places the hero
 /// or sets a public field.</summary>
 public class BossTests : GameTest

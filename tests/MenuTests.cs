@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue "The other screens": intro, help, the menu's save slots, continue, scene selection, sound channels.</summary>
+/// <summary>The other screens: intro, help, the menu's save slots, continue, scene selection, sound channels.</summary>
 public class MenuTests : GameTest
 {
 	[Fact]

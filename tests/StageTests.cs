@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue "The stages": touch controls, the hero, the in-game menus, the four dungeons and the
+/// <summary>The stages: touch controls, the hero, the in-game menus, the four dungeons and the
 /// tutorial; then the rules that these rest on: map rules, blocked moves, edge cases of the pad.</summary>
 public class StageTests : GameTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue "Build, the engine stand-in, and the start": splash, main menu, sound switches.</summary>
+/// <summary>The start: splash, main menu, sound switches.</summary>
 public class StartTests : GameTest
 {
 	[Fact]
